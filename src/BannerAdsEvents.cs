@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class BannerAdsEvents : MonoBehaviour
+{
+
+	void Start ()
+	{
+
+	}
+
+	void Update ()
+	{
+
+	}
+}

@@ -1,0 +1,11 @@
+using System.IO;
+namespace LegacySystem.IO
+{
+	public class File
+	{
+		public File ()
+		{
+		}
+	}
+
+}
