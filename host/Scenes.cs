@@ -1,0 +1,118 @@
+// The start: stands in for the three Unity scene files that are not written. Each scene creates its
+// root components, names the few values and prefabs the code cannot do without, and lets the engine
+// stand-in fill every other serialized reference with a new child object.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        /// <summary>The panels and effects that start hidden; show names those that are open.</summary>
+        public static readonly System.Collections.Generic.HashSet<GameObject> panels = new System.Collections.Generic.HashSet<GameObject>();
+
+        public static void Register()
+        {
+            Player.scenes[0] = StartUp;
+            Player.scenes[1] = () => Play(true);
+            Player.scenes[2] = () => Play(false);
+        }
+
+        // Scene 0: the managers that live for the whole run, and the fast start.
+        private static void StartUp()
+        {
+            Root<FastStartScript>("FastStart").fastLevelLoadID = 2;
+            Root<MobileAds>("MobileAds");
+            Root<GameControllerExample>("Notifications");
+            var startup = Root<StartupGame>("StartupGame");
+            Hide(startup, "fadePanel");
+            Root<GameShared>("GameShared");
+        }
+
+        // Scene 1 is the menu and scene 2 the play scene; both are driven by GameManager.
+        private static void Play(bool menu)
+        {
+            var message = Root<MessageScript>("MessageScript");
+            Hide(message, "messagePanel");
+
+            var gm = new GameObject("GameManager").AddComponent<GameManager>();
+            gm.mainMenu = menu;
+            var inApp = Player.Prefab("_InAppPurchase");
+            inApp.AddComponent<InAppScript>();
+            gm._inAppPurchase = inApp;
+            var music = Player.Prefab("__MusicManager");
+            music.AddComponent<AudioSource>().loop = true;
+            var musicScript = music.AddComponent<AudioScript>();
+            musicScript.audioType = audioTy.Music;
+            musicScript.dontDestroy = true;
+            Player.Fill(music);
+            gm.musicManager = music;
+            gm.curvedLine = new GameObject("curvedLine");
+            gm.curvedLine.transform.SetParent(gm.transform, false);
+            gm.curvedLine.AddComponent<CurvedLineRenderer>();
+            gm.lineRender = gm.curvedLine.GetComponent<LineRenderer>();
+            Player.Fill(gm.gameObject);
+
+            // The letter tile: its collider is tagged Words and its Transfer points at the tile.
+            var tile = gm.circleWordScript.gameObject;
+            var collider = new GameObject("Collider");
+            collider.transform.SetParent(tile.transform, false);
+            collider.tag = "Words";
+            collider.AddComponent<Collider>();
+            collider.AddComponent<Transfer>().trans_root = tile;
+
+            // Templates, panels and effects that the code shows with SetActive(true) start hidden.
+            Hide(gm, "tutorialsPanel challengeTutorial gameShopPanel askFriendsButton freeHintsButton specialWordsButton "
+                + "coinsFake coinsNumberEffect circleWordScript WriteWordRoot curvedLine mainWordRows mainAnswerChallengePanel "
+                + "mainAnswerChallengeHelpPanel mainRowLine specialWordsListPanel sp_mainRowLine sp_mainWordText dailyChallenge_menu "
+                + "completedPanel levelCompletedButton chapterCompletedPanel addCoinsEffect mainChestOpen tutorialOpenChest "
+                + "dailyBonusPanel alreadyWordAlarm startStepAlarm lessCoinsAlarm hiddenWordsUI hiddenWordsPanel findingWordsPanel "
+                + "challengeWordsUI lastChallengePanelUI challengeCompletedPanel pointsEffect hitEffect gameRatePanel clickOff "
+                + "loadingDisplayPanel loadingDisplayPanelB pauseMenu hintOffer newUpdateButton naitveAdsPanel naitveAds2Panel "
+                + "televisionButton dictionaryPanel");
+            Hide(gm.chapterManager, "chapterRoot loadingUI newChapter levelChapterUI");
+            if (menu)
+                Hide(gm, "mainAnswerPanel circleWordParent levelNumberText WriteWordText");
+            else
+                Hide(gm.chapterManager, "mainRoot");
+            Hide(gm, "challengeButton", !menu);
+
+            // Windows that the back key closes.
+            foreach (var window in Objects(gm, "tutorialsPanel challengeTutorial gameShopPanel pauseMenu hiddenWordsPanel "
+                + "dailyBonusPanel specialWordsListPanel dailyChallenge_menu dictionaryPanel"))
+                window.AddComponent<EscapeScipt>();
+            foreach (var window in Objects(gm.chapterManager, "chapterRoot levelChapterUI"))
+                window.AddComponent<EscapeScipt>();
+        }
+
+        private static T Root<T>(string name) where T : Component
+        {
+            var go = new GameObject(name);
+            var c = go.AddComponent<T>();
+            Player.Fill(go);
+            return c;
+        }
+
+        private static void Hide(object owner, string fields, bool hide = true)
+        {
+            foreach (var go in Objects(owner, fields))
+            {
+                go.SetActive(!hide);
+                if (hide)
+                    panels.Add(go);
+            }
+        }
+
+        // The objects held by the named fields (every element of an array field).
+        private static System.Collections.Generic.IEnumerable<GameObject> Objects(object owner, string fields)
+        {
+            foreach (var field in fields.Split(' '))
+            {
+                var value = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                foreach (var item in value is Array array ? array : new[] { value })
+                    yield return item as GameObject ?? ((Component)item).gameObject;
+            }
+        }
+    }
+}

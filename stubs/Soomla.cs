@@ -1,0 +1,113 @@
+// Stand-in for the Soomla Store billing SDK (market in-app billing): no market, no payment. A
+// purchase answers unpaid (cancelled) on a later frame; only a test's own call to
+// StoreInventory.ReportPurchase reports a paid purchase.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Soomla.Store
+{
+    public interface IStoreAssets
+    {
+        VirtualCurrencyPack[] GetCurrencyPacks();
+    }
+
+    public class PurchasableVirtualItem
+    {
+        public string Name;
+        public string Description;
+        public string ItemId;
+
+        public PurchasableVirtualItem(string name, string description, string itemId)
+        {
+            Name = name;
+            Description = description;
+            ItemId = itemId;
+        }
+    }
+
+    public class VirtualCurrencyPack : PurchasableVirtualItem
+    {
+        public int CurrencyAmount;
+
+        public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount)
+            : base(name, description, itemId)
+        {
+            CurrencyAmount = currencyAmount;
+        }
+    }
+
+    public static class SoomlaStore
+    {
+        internal static Dictionary<string, PurchasableVirtualItem> Items;
+
+        public static void Initialize(IStoreAssets assets)
+        {
+            Items = new Dictionary<string, PurchasableVirtualItem>();
+            foreach (var pack in assets.GetCurrencyPacks())
+            {
+                Items[pack.ItemId] = pack;
+            }
+            Debug.Log("Soomla: store initialised with " + Items.Count + " items");
+        }
+    }
+
+    public static class StoreInventory
+    {
+        private static SoomlaRunner runner;
+
+        public static void BuyItem(string itemId, string payload)
+        {
+            PurchasableVirtualItem item = null;
+            if (SoomlaStore.Items == null || itemId == null || !SoomlaStore.Items.TryGetValue(itemId, out item))
+            {
+                string message = SoomlaStore.Items == null ? "store not initialised" : "unknown item " + itemId;
+                Later(() => StoreEvents.OnUnexpectedStoreError?.Invoke(message));
+                return;
+            }
+            Debug.Log("Soomla: purchase of " + itemId + " not paid (no market here)");
+            Later(() => StoreEvents.OnMarketPurchaseCancelled?.Invoke(item));
+        }
+
+        public static void ReportPurchase(string itemId, string payload, string orderId, string purchaseToken)
+        {
+            PurchasableVirtualItem item = null;
+            if (SoomlaStore.Items == null || itemId == null || !SoomlaStore.Items.TryGetValue(itemId, out item))
+            {
+                StoreEvents.OnUnexpectedStoreError?.Invoke("unknown item " + itemId);
+                return;
+            }
+            var extra = new Dictionary<string, string> { { "orderId", orderId }, { "purchaseToken", purchaseToken } };
+            StoreEvents.OnMarketPurchase?.Invoke(item, payload, extra);
+        }
+
+        private static void Later(Action action)
+        {
+            if (runner == null)
+            {
+                var go = new GameObject("SoomlaRunner");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                runner = go.AddComponent<SoomlaRunner>();
+            }
+            runner.StartCoroutine(NextFrame(action));
+        }
+
+        private static IEnumerator NextFrame(Action action)
+        {
+            yield return null;
+            action();
+        }
+    }
+
+    public static class StoreEvents
+    {
+        public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase;
+        public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled;
+        public static Action<string> OnUnexpectedStoreError;
+    }
+
+    public class SoomlaRunner : MonoBehaviour
+    {
+    }
+}
