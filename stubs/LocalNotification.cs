@@ -22,7 +22,7 @@ public static class LocalNotification
     {
         var notice = new Notice { Id = id, Due = DateTime.Now.AddMilliseconds(delay), Title = title, Message = message };
         Scheduled[id] = notice;
-        Debug.Log("LocalNotification: #" + id + " due " + notice.Due.ToString("u") + ": " + message);
+        Debug.Log("LocalNotification: #" + id + " due " + notice.Due.ToString("yyyy-MM-dd HH:mm:ss") + ": " + message);
     }
 
     public static void CancelNotification(int id)
