@@ -179,8 +179,15 @@ namespace UnityEngine
             var type = typeof(T);
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type))
                 return default(T);
-            // The scene or prefab that is not written would have held this component.
-            return (T)(object)AddComponent(type);
+            // The scene or prefab that is not written would have held this component, filled in.
+            var building = Player.suspend;
+            Player.suspend = true;
+            var added = AddComponent(type);
+            Player.FillFields(added, this, 0);
+            Player.suspend = building;
+            if (!building && activeInHierarchy)
+                Player.Activate(added);
+            return (T)(object)added;
         }
 
         public Component GetComponent(Type type)

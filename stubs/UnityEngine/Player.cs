@@ -313,7 +313,7 @@ namespace UnityEngine
                 FillFields(c, go, 0);
         }
 
-        private static void FillFields(object target, GameObject owner, int depth)
+        internal static void FillFields(object target, GameObject owner, int depth)
         {
             if (depth > 8)
                 return;
