@@ -35,6 +35,8 @@ namespace Host
         {
             var message = Root<MessageScript>("MessageScript");
             Hide(message, "messagePanel");
+            // The coins line belongs to the coins part of the message, which the message shows on demand.
+            message.messagePanel.mainTextV2UI.transform.SetParent(message.messagePanel.eventShow[0].transform, false);
 
             var gm = new GameObject("GameManager").AddComponent<GameManager>();
             gm.mainMenu = menu;
@@ -77,6 +79,8 @@ namespace Host
             else
                 Hide(gm.chapterManager, "mainRoot");
             Hide(gm, "challengeButton", !menu);
+            // The daily bonus chest: its button hands itself to DailyBonusUpdate.
+            new GameObject("dailyBonusChest").transform.SetParent(gm.dailyBonusPanel.transform, false);
 
             // Windows that the back key closes.
             foreach (var window in Objects(gm, "tutorialsPanel challengeTutorial gameShopPanel pauseMenu hiddenWordsPanel "

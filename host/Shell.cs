@@ -132,6 +132,13 @@ namespace Host
                 return bool.Parse(value);
             if (type.IsPrimitive)
                 return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            if (type == typeof(InputField))
+            {
+                // The text the player typed into the field that the button reads.
+                var field = new GameObject("InputField").AddComponent<InputField>();
+                field.text = value;
+                return field;
+            }
             var c = Find(type == typeof(GameObject) ? typeof(Transform) : type, value);
             return type == typeof(GameObject) ? (object)c?.gameObject : c;
         }
