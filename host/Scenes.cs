@@ -56,13 +56,21 @@ namespace Host
             gm.lineRender = gm.curvedLine.GetComponent<LineRenderer>();
             Player.Fill(gm.gameObject);
 
-            // The letter tile: its collider is tagged Words and its Transfer points at the tile.
+            // The letter tile: its collider, on the letter that moves out to the circle, is tagged Words
+            // and its Transfer points at the tile.
             var tile = gm.circleWordScript.gameObject;
             var collider = new GameObject("Collider");
-            collider.transform.SetParent(tile.transform, false);
+            collider.transform.SetParent(gm.circleWordScript.mainWord.transform, false);
             collider.tag = "Words";
             collider.AddComponent<Collider>();
             collider.AddComponent<Transfer>().trans_root = tile;
+
+            // The chapter panel's chest (its button opens it), and the chapter and level items, each
+            // its own button, which the list locks by turning it off.
+            new GameObject("chapterChest").transform.SetParent(gm.chapterCompletedPanel.transform, false);
+            foreach (var item in new[] { gm.chapterManager.newChapter, gm.chapterManager.levelChapterUI.eventShow[1].GetComponent<ItemScript>() })
+                item.buttonItem = item.gameObject.AddComponent<UnityEngine.UI.Button>();
+            gm.chapterManager.content.SetParent(gm.chapterManager.chapterRoot.transform, false);
 
             // Templates, panels and effects that the code shows with SetActive(true) start hidden.
             Hide(gm, "tutorialsPanel challengeTutorial gameShopPanel askFriendsButton freeHintsButton specialWordsButton "

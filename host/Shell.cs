@@ -112,6 +112,10 @@ namespace Host
                 return;
             }
             var args = argCount == 0 ? new object[0] : new[] { Convert(words[1], method.GetParameters()[0].ParameterType) };
+            // A button that is switched off (a locked chapter or level) does not answer the tap.
+            var pressed = args.Length == 1 ? args[0] as GameObject ?? (args[0] as Component)?.gameObject : null;
+            if (pressed != null && pressed.GetComponent(typeof(Button)) is Button off && !off.interactable)
+                return;
             try
             {
                 var result = method.Invoke(target, args);
@@ -140,6 +144,9 @@ namespace Host
                 return field;
             }
             var c = Find(type == typeof(GameObject) ? typeof(Transform) : type, value);
+            // A toggle that the player taps turns over before the handler wired to it runs.
+            if (c is Toggle toggle)
+                toggle.isOn = !toggle.isOn;
             return type == typeof(GameObject) ? (object)c?.gameObject : c;
         }
 

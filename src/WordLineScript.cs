@@ -13,6 +13,7 @@ public class WordLineScript : MonoBehaviour
 
     public void WriteLine()
     {
+        gameObject.SetActive(true);
         for (var i = 0; i < totalWords.Length; i++)
         {
             totalWords[i].WriteWord();

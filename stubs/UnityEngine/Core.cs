@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         internal bool destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object o)
         {
@@ -238,6 +238,13 @@ namespace UnityEngine
             get { return owner.transform; }
         }
 
+        // As in Unity, a component's name is its game object's name.
+        public override string name
+        {
+            get { return owner.name; }
+            set { owner.name = value; }
+        }
+
         public string tag
         {
             get { return owner.tag; }
@@ -399,8 +406,38 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTransform is null ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = parentTransform is null ? value : value - parentTransform.position; }
+            get { return parentTransform is null ? localPosition : parentTransform.TransformPoint(localPosition); }
+            set { localPosition = parentTransform is null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+
+        // As in Unity: a local point is scaled, rotated (z, then x, then y) and moved by each transform up to the root.
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var e = localEulerAngles * (float)(Math.PI / 180);
+            p = Turn(Turn(Turn(new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z), 0, 1, e.z), 1, 2, e.x), 2, 0, e.y) + localPosition;
+            return parentTransform is null ? p : parentTransform.TransformPoint(p);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var e = localEulerAngles * (float)(Math.PI / 180);
+            p = Turn(Turn(Turn((parentTransform is null ? p : parentTransform.InverseTransformPoint(p)) - localPosition, 2, 0, -e.y), 1, 2, -e.x), 0, 1, -e.z);
+            return new Vector3(Unscale(p.x, localScale.x), Unscale(p.y, localScale.y), Unscale(p.z, localScale.z));
+        }
+
+        private static float Unscale(float v, float s)
+        {
+            return s == 0 ? 0 : v / s;
+        }
+
+        // Rotates the point by angle (radians) in the plane of axes a and b (0 x, 1 y, 2 z).
+        private static Vector3 Turn(Vector3 p, int a, int b, float angle)
+        {
+            var v = new[] { p.x, p.y, p.z };
+            float c = (float)Math.Cos(angle), s = (float)Math.Sin(angle), va = v[a];
+            v[a] = c * va - s * v[b];
+            v[b] = s * va + c * v[b];
+            return new Vector3(v[0], v[1], v[2]);
         }
 
         public Vector3 eulerAngles

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("In-process engine")]
     public class TextAndSaveTests
     {
         [Fact]
