@@ -2,7 +2,6 @@
 // purchase answers unpaid (cancelled) on a later frame; only a test's own call to
 // StoreInventory.ReportPurchase reports a paid purchase.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -55,7 +54,6 @@ namespace Soomla.Store
 
     public static class StoreInventory
     {
-        private static SoomlaRunner runner;
 
         public static void BuyItem(string itemId, string payload)
         {
@@ -63,11 +61,11 @@ namespace Soomla.Store
             if (SoomlaStore.Items == null || itemId == null || !SoomlaStore.Items.TryGetValue(itemId, out item))
             {
                 string message = SoomlaStore.Items == null ? "store not initialised" : "unknown item " + itemId;
-                Later(() => StoreEvents.OnUnexpectedStoreError?.Invoke(message));
+                NextFrame.Later(() => StoreEvents.OnUnexpectedStoreError?.Invoke(message));
                 return;
             }
             Debug.Log("Soomla: purchase of " + itemId + " not paid (no market here)");
-            Later(() => StoreEvents.OnMarketPurchaseCancelled?.Invoke(item));
+            NextFrame.Later(() => StoreEvents.OnMarketPurchaseCancelled?.Invoke(item));
         }
 
         public static void ReportPurchase(string itemId, string payload, string orderId, string purchaseToken)
@@ -82,22 +80,6 @@ namespace Soomla.Store
             StoreEvents.OnMarketPurchase?.Invoke(item, payload, extra);
         }
 
-        private static void Later(Action action)
-        {
-            if (runner == null)
-            {
-                var go = new GameObject("SoomlaRunner");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<SoomlaRunner>();
-            }
-            runner.StartCoroutine(NextFrame(action));
-        }
-
-        private static IEnumerator NextFrame(Action action)
-        {
-            yield return null;
-            action();
-        }
     }
 
     public static class StoreEvents
@@ -107,7 +89,4 @@ namespace Soomla.Store
         public static Action<string> OnUnexpectedStoreError;
     }
 
-    public class SoomlaRunner : MonoBehaviour
-    {
-    }
 }

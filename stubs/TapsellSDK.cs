@@ -2,7 +2,6 @@
 // frame (video ads are always available, banners never are); a shown ad ends on a later frame as
 // completed and rewarded and then calls the reward listener that is set at that time.
 using System;
-using System.Collections;
 using UnityEngine;
 
 namespace TapsellSDK
@@ -87,13 +86,9 @@ namespace TapsellSDK
         }
     }
 
-    public class TapsellRunner : MonoBehaviour
-    {
-    }
 
     public static class Tapsell
     {
-        private static TapsellRunner runner;
         private static Action<TapsellAdFinishedResult> rewardListener;
 
         public static void initialize(string appKey)
@@ -113,21 +108,21 @@ namespace TapsellSDK
             Action<string> onNoAdAvailable, Action<TapsellError> onError, Action<string> onNoNetwork,
             Action<TapsellAd> onExpiring)
         {
-            Later(() => onAdAvailable?.Invoke(new TapsellAd { adId = Guid.NewGuid().ToString("N"), zoneId = zoneId }));
+            NextFrame.Later(() => onAdAvailable?.Invoke(new TapsellAd { adId = Guid.NewGuid().ToString("N"), zoneId = zoneId }));
         }
 
         public static void requestNativeBannerAd(MonoBehaviour caller, string zoneId,
             Action<TapsellNativeBannerAd> onRequestFilled, Action<string> onNoAdAvailable,
             Action<TapsellError> onError, Action<string> onNoNetwork)
         {
-            Later(() => onNoAdAvailable?.Invoke(zoneId));
+            NextFrame.Later(() => onNoAdAvailable?.Invoke(zoneId));
         }
 
         public static void requestBannerAd(string zoneId, int bannerType, int horizontalGravity, int verticalGravity,
             Action<string> onRequestFilled, Action<string> onNoAdAvailable, Action<TapsellError> onError,
             Action<string> onNoNetwork, Action<string> onHideBanner)
         {
-            Later(() => onNoAdAvailable?.Invoke(zoneId));
+            NextFrame.Later(() => onNoAdAvailable?.Invoke(zoneId));
         }
 
         public static void showAd(TapsellAd ad, TapsellShowOptions options)
@@ -139,7 +134,7 @@ namespace TapsellSDK
                 adId = ad?.adId, zoneId = ad?.zoneId, completed = played, rewarded = played
             };
             Debug.Log("Tapsell: showing test ad " + result.adId);
-            Later(() => rewardListener?.Invoke(result));
+            NextFrame.Later(() => rewardListener?.Invoke(result));
         }
 
         public static void setRewardListener(Action<TapsellAdFinishedResult> listener)
@@ -152,21 +147,5 @@ namespace TapsellSDK
             Debug.Log("Tapsell: native banner clicked " + adId);
         }
 
-        private static void Later(Action action)
-        {
-            if (runner == null)
-            {
-                var go = new GameObject("TapsellRunner");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<TapsellRunner>();
-            }
-            runner.StartCoroutine(NextFrame(action));
-        }
-
-        private static IEnumerator NextFrame(Action action)
-        {
-            yield return null;
-            action();
-        }
     }
 }
