@@ -24,6 +24,9 @@ namespace Game.Tests
             get { return Path.Combine(DataDir, "playerprefs.json"); }
         }
 
+        /// <summary>The game server stand-in's folder for the next runs; null: the host's copy of stubs/server.</summary>
+        public string ServerDir;
+
         /// <summary>Starts the game, feeds it the commands and returns what it printed.</summary>
         public string Play(params string[] commands)
         {
@@ -36,6 +39,8 @@ namespace Game.Tests
                 StandardOutputEncoding = System.Text.Encoding.UTF8,
             };
             start.Environment["GAME_DATA_DIR"] = DataDir;
+            if (ServerDir != null)
+                start.Environment["GAME_SERVER_DIR"] = ServerDir;
             using (var process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -108,27 +107,14 @@ namespace Game.Tests
         // GameRun.Play with the game server stand-in answering from serverDir.
         internal static string Play(GameRun game, string serverDir, params string[] commands)
         {
-            var start = new ProcessStartInfo("dotnet", "Host.dll")
+            game.ServerDir = serverDir;
+            try
             {
-                WorkingDirectory = AppContext.BaseDirectory,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                StandardOutputEncoding = System.Text.Encoding.UTF8,
-            };
-            start.Environment["GAME_DATA_DIR"] = game.DataDir;
-            start.Environment["GAME_SERVER_DIR"] = serverDir;
-            using (var process = Process.Start(start))
+                return game.Play(commands);
+            }
+            finally
             {
-                var error = process.StandardError.ReadToEndAsync();
-                var input = new StreamWriter(process.StandardInput.BaseStream, new System.Text.UTF8Encoding(false));
-                input.Write(string.Join("\n", commands) + "\n");
-                input.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                if (!process.WaitForExit(180000))
-                    process.Kill();
-                error.Wait();
-                return output;
+                game.ServerDir = null;
             }
         }
     }
