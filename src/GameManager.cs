@@ -3145,8 +3145,8 @@ public class GameManager : MonoBehaviour
         else
         {
             // Normal play: scans letter by letter across all rows. Every word's first hidden
-            // letter comes before any second letter. wordPanic stops the loop after allWordsNumber
-            // steps when nothing can be revealed.
+            // letter comes before any second letter. wordPanic stops the loop once every row and
+            // letter position has been visited and nothing can be revealed.
             var wordTotal = allWordLines.Length;
             var wordNo = -1;
             var wordNumber = 0;
@@ -3174,7 +3174,7 @@ public class GameManager : MonoBehaviour
                 }
 
                 wordPanic++;
-                if (wordPanic > allWordsNumber)
+                if (wordPanic > wordTotal * maxLenNumber)
                 {
                     break;
                 }

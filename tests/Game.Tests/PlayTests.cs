@@ -74,7 +74,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TooFewCoinsForAHintOpenTheShopAndChargeNothing()
+        public void TooFewCoinsForAHintOpenTheShopAndChargeNothingAndHintsReachTheLongestRowsLastLetter()
         {
             using (var game = new GameRun())
             {
@@ -83,6 +83,12 @@ namespace Game.Tests
                 Assert.Contains("GameManager/gameShopPanel (open)", screen);
                 Assert.Equal("", Rows(screen));
                 Assert.Equal("50", game.Saved("coins"));
+
+                // Rows of 3, 3, 3 and 4 letters: with the short rows found, four hints spell out the long one.
+                game.Seed("coins", 1000, true);
+                var hint = "tap GameManager.DisplayAWord";
+                screen = game.Play("wait 2", Start, "wait 3", "swipe بار", "swipe ابر", "swipe راه", hint, hint, hint, hint, "show");
+                Assert.Equal("ب ا ر | ا ب ر | ر ا ه | ب ه ا ر", Rows(screen));
             }
         }
 
