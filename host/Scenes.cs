@@ -55,6 +55,9 @@ namespace Host
             gm.curvedLine.AddComponent<CurvedLineRenderer>();
             gm.lineRender = gm.curvedLine.GetComponent<LineRenderer>();
             Player.Fill(gm.gameObject);
+            // The row templates hold the row script; the code builds each row's cells.
+            gm.mainRowLine.AddComponent<WordLineScript>();
+            gm.sp_mainRowLine.gameObject.AddComponent<WordLineScript>();
 
             // The letter tile: its collider, on the letter that moves out to the circle, is tagged Words
             // and its Transfer points at the tile.
@@ -81,7 +84,7 @@ namespace Host
                 + "challengeWordsUI lastChallengePanelUI challengeCompletedPanel pointsEffect hitEffect gameRatePanel clickOff "
                 + "loadingDisplayPanel loadingDisplayPanelB pauseMenu hintOffer newUpdateButton naitveAdsPanel naitveAds2Panel "
                 + "televisionButton dictionaryPanel");
-            Hide(gm.chapterManager, "chapterRoot loadingUI newChapter levelChapterUI");
+            Hide(gm.chapterManager, "chapterRoot loadingUI newChapter levelChapterUI levels");
             if (menu)
                 Hide(gm, "mainAnswerPanel circleWordParent levelNumberText WriteWordText");
             else

@@ -82,9 +82,15 @@ namespace Host
                 if (Scenes.panels.Contains(go))
                     output.WriteLine(PathOf(go.transform) + " (open)");
                 var text = go.GetComponent(typeof(Text)) as Text;
-                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
-                    output.WriteLine(PathOf(go.transform) + ": " + text.text.Replace("\n", " | "));
+                if (text != null && text.enabled && (text.text != "" || Cell(go)))
+                    output.WriteLine(PathOf(go.transform) + ": " + (text.text == "" ? "_" : text.text.Replace("\n", " | ")));
             }
+        }
+
+        // The letter of an answer row's cell, which shows as an empty box until it is found.
+        private static bool Cell(GameObject go)
+        {
+            return go.transform.parent != null && go.transform.parent.gameObject.GetComponent(typeof(WordWriteText)) != null;
         }
 
         private static Component Find(Type type, string objectName)

@@ -19,10 +19,10 @@ namespace Game.Tests
             {
                 game.SeedProgress(1, 4, 4);
                 var first = game.Play("wait 2", Start, "wait 3", "swipe رگ", "swipe مرگ", "wait 2", "show");
-                Assert.Equal("ر گ | م ر گ", Rows(first));
+                Assert.Equal("ر گ | _ _ _ | م ر گ", Rows(first));
                 Assert.Contains("GameManager/coinsNumberText: 205", first);
                 var again = game.Play("wait 2", Start, "wait 3", "show");
-                Assert.Equal("ر گ | م ر گ", Rows(again));
+                Assert.Equal("ر گ | _ _ _ | م ر گ", Rows(again));
                 Assert.Equal(Circles(first)[0], Circles(again)[0]);
                 Assert.Equal("205", game.Saved("coins"));
             }
@@ -38,7 +38,7 @@ namespace Game.Tests
                 var shows = screen.Split("GameManager/levelNumberText:");
                 Assert.Contains("alreadyWordAlarm/textUI: باید بین 3 تا 4 حرف وارد کنید!", shows[1]);
                 Assert.Contains("alreadyWordAlarm/textUI: این کلمه یکبار وارد شده!", shows[2]);
-                Assert.Equal("ب ا ر", Rows(shows[2]));
+                Assert.Equal("ب ا ر | _ _ _ | _ _ _ | _ _ _ _", Rows(shows[2]));
                 Assert.Equal("{\"hw\":[0]}", game.Saved("fnw7"));
             }
         }
@@ -66,9 +66,9 @@ namespace Game.Tests
                 var offer = Regex.Match(screen, "hintOffer/mainTextUI: (\\d+)");
                 var price = offer.Success ? int.Parse(offer.Groups[1].Value) : 120;
                 Assert.Contains("GameManager/coinsNumberText: " + (200 - price), screen);
-                Assert.Equal("ب", Rows(screen));
+                Assert.Equal("ب _ _ | _ _ _ | _ _ _ | _ _ _ _", Rows(screen));
                 var again = game.Play("wait 2", Start, "wait 3", "show");
-                Assert.Equal("ب", Rows(again));
+                Assert.Equal("ب _ _ | _ _ _ | _ _ _ | _ _ _ _", Rows(again));
                 Assert.Equal((200 - price).ToString(), game.Saved("coins"));
             }
         }
@@ -81,7 +81,7 @@ namespace Game.Tests
                 game.SeedProgress(1, 7, 7, 50);
                 var screen = game.Play("wait 2", Start, "wait 3", "tap GameManager.DisplayAWord", "wait 1", "show");
                 Assert.Contains("GameManager/gameShopPanel (open)", screen);
-                Assert.Equal("", Rows(screen));
+                Assert.Equal("_ _ _ | _ _ _ | _ _ _ | _ _ _ _", Rows(screen));
                 Assert.Equal("50", game.Saved("coins"));
 
                 // Rows of 3, 3, 3 and 4 letters: with the short rows found, four hints spell out the long one.
@@ -152,7 +152,7 @@ namespace Game.Tests
                 .ToList();
         }
 
-        // The written letters of each answer row, rows joined by " | ".
+        // The letters of each answer row (_ for a cell not yet found), rows joined by " | ".
         private static string Rows(string screen)
         {
             return string.Join(" | ", Regex.Matches(screen, Regex.Escape(Row) + "(\\d+)/mainWordRows_\\d+/mainText: (\\S+)")
