@@ -12,6 +12,11 @@ namespace Host
         /// <summary>The panels and effects that start hidden; show names those that are open.</summary>
         public static readonly System.Collections.Generic.HashSet<GameObject> panels = new System.Collections.Generic.HashSet<GameObject>();
 
+        /// <summary>The components whose methods the scenes' buttons call.</summary>
+        public static readonly Type[] buttonTargets = { typeof(GameManager), typeof(MessageScript) };
+
+        private static GameObject inAppPrefab, musicPrefab;
+
         public static void Register()
         {
             Player.scenes[0] = StartUp;
@@ -33,6 +38,8 @@ namespace Host
         // Scene 1 is the menu and scene 2 the play scene; both are driven by GameManager.
         private static void Play(bool menu)
         {
+            panels.RemoveWhere(panel => panel == null);
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
             var message = Root<MessageScript>("MessageScript");
             Hide(message, "messagePanel");
             // The coins line belongs to the coins part of the message, which the message shows on demand.
@@ -40,16 +47,20 @@ namespace Host
 
             var gm = new GameObject("GameManager").AddComponent<GameManager>();
             gm.mainMenu = menu;
-            var inApp = Player.Prefab("_InAppPurchase");
-            inApp.AddComponent<InAppScript>();
-            gm._inAppPurchase = inApp;
-            var music = Player.Prefab("__MusicManager");
-            music.AddComponent<AudioSource>().loop = true;
-            var musicScript = music.AddComponent<AudioScript>();
-            musicScript.audioType = audioTy.Music;
-            musicScript.dontDestroy = true;
-            Player.Fill(music);
-            gm.musicManager = music;
+            // The prefabs, made once: the purchase object, and the music player that lives for the whole run.
+            if (inAppPrefab == null)
+            {
+                inAppPrefab = Player.Prefab("_InAppPurchase");
+                inAppPrefab.AddComponent<InAppScript>();
+                musicPrefab = Player.Prefab("__MusicManager");
+                musicPrefab.AddComponent<AudioSource>().loop = true;
+                var musicScript = musicPrefab.AddComponent<AudioScript>();
+                musicScript.audioType = audioTy.Music;
+                musicScript.dontDestroy = true;
+                Player.Fill(musicPrefab);
+            }
+            gm._inAppPurchase = inAppPrefab;
+            gm.musicManager = musicPrefab;
             gm.curvedLine = new GameObject("curvedLine");
             gm.curvedLine.transform.SetParent(gm.transform, false);
             gm.curvedLine.AddComponent<CurvedLineRenderer>();

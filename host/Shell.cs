@@ -106,8 +106,7 @@ namespace Host
         {
             var words = arg.Split(' ', 2);
             var dot = words[0].LastIndexOf('.');
-            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[0].Substring(0, dot)))
-                .FirstOrDefault(t => t != null);
+            var type = Scenes.buttonTargets.FirstOrDefault(t => t.Name == words[0].Substring(0, dot));
             var target = type == null ? null : Find(type, null);
             var argCount = words.Length > 1 ? 1 : 0;
             var method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public)

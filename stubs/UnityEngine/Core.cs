@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -52,29 +53,17 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
+        // Clones the whole object (of a component, its object) and returns the copy of the original.
         public static Object Instantiate(Object original)
         {
-            if (original is GameObject go)
-                return Cloner.Clone(go, out _);
-            if (original is Component c)
-            {
-                var copy = Cloner.Clone(c.gameObject, out var map);
-                return (Object)map[c];
-            }
-            var clone = (Object)Activator.CreateInstance(original.GetType());
-            Cloner.CopyFields(original, clone, null);
-            return clone;
+            Cloner.Clone(original as GameObject ?? ((Component)original).gameObject, out var map);
+            return (Object)map[original];
         }
 
         public static void Destroy(Object obj)
         {
             if (obj)
                 Player.destroyQueue.Add(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Destroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -94,7 +83,6 @@ namespace UnityEngine
         private readonly RectTransform rect;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {
@@ -146,11 +134,6 @@ namespace UnityEngine
             Player.HierarchyChanged(this, before);
         }
 
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -181,12 +164,17 @@ namespace UnityEngine
                 return default(T);
             // The scene or prefab that is not written would have held this component, filled in.
             var building = Player.suspend;
+            var children = rect.children.Count;
             Player.suspend = true;
             var added = AddComponent(type);
             Player.FillFields(added, this, 0);
             Player.suspend = building;
             if (!building && activeInHierarchy)
+            {
                 Player.Activate(added);
+                foreach (var child in rect.children.Skip(children).ToList())
+                    Player.HierarchyChanged(child.gameObject, false);
+            }
             return (T)(object)added;
         }
 
@@ -266,10 +254,6 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public bool CompareTag(string t)
-        {
-            return owner.tag == t;
-        }
     }
 
     public class Behaviour : Component
@@ -284,19 +268,14 @@ namespace UnityEngine
                 if (isEnabled == value)
                     return;
                 isEnabled = value;
-                if (gameObject != null && gameObject.activeInHierarchy)
+                if (gameObject != null && gameObject.activeInHierarchy && !Player.suspend)
                 {
                     if (value)
                         Player.Activate(this);
-                    else
+                    else if (Player.Awoken(this))
                         Player.Call(this, "OnDisable");
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && gameObject.activeInHierarchy; }
         }
     }
 
@@ -304,68 +283,25 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return StartCoroutine(routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = Player.FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
-        }
-
-        private Coroutine StartCoroutine(IEnumerator routine, string methodName)
-        {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine(this, routine, methodName);
+            var co = new Coroutine(this, routine);
             Player.coroutines.Add(co);
             co.Step();
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Player.coroutines)
-                if (co.owner == this && co.Holds(routine))
-                    co.done = true;
-        }
-
+        // Stops the coroutines that were started by that method name; the game starts none by name.
         public void StopCoroutine(string methodName)
         {
-            foreach (var co in Player.coroutines)
-                if (co.owner == this && co.methodName == methodName)
-                    co.done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in Player.coroutines)
-                if (co.owner == this)
-                    co.done = true;
         }
 
         public void Invoke(string methodName, float time)
         {
             Player.invokes.Add(new Player.PendingInvoke { owner = this, method = methodName, due = Time.time + time });
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Player.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Player.invokes.Exists(i => i.owner == this && i.method == methodName);
         }
 
         public static void print(object message)
@@ -397,11 +333,6 @@ namespace UnityEngine
         public int childCount
         {
             get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public Vector3 position
@@ -480,14 +411,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentTransform is null)
-                return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
@@ -556,22 +479,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly string methodName;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private float resumeAt = -1;
         private Func<bool> waitWhile;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.methodName = methodName;
             stack.Push(routine);
-        }
-
-        internal bool Holds(IEnumerator routine)
-        {
-            return stack.Contains(routine);
         }
 
         internal bool Ready
@@ -660,7 +576,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(original.name);
             copy.tag = original.tag;
-            copy.layer = original.layer;
             if (!original.activeSelf)
                 copy.SetActive(false);
             if (parent != null)
@@ -720,7 +635,7 @@ namespace UnityEngine
             }
             if (value.GetType().IsDefined(typeof(SerializableAttribute), false) && Player.IsGameType(value.GetType()))
             {
-                var copy = Activator.CreateInstance(value.GetType(), true);
+                var copy = UnityContractResolver.Create(value.GetType());
                 CopyFields(value, copy, map);
                 return copy;
             }

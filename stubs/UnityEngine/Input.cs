@@ -121,9 +121,7 @@ namespace UnityEngine
                     foreach (var go in Player.Hierarchy(root))
                         if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent(typeof(Camera)) is Camera cam)
                             return cam;
-                var created = new GameObject("Main Camera");
-                created.tag = "MainCamera";
-                return created.AddComponent<Camera>();
+                return null;
             }
         }
 

@@ -57,14 +57,13 @@ namespace UnityEngine
         private const int MaxDepth = 10;
         private static readonly ConditionalWeakTable<object, object> madeDepth = new ConditionalWeakTable<object, object>();
 
-        internal static bool IsSerialized(FieldInfo f)
+        // The fields Unity serializes, less the references to engine objects (JSON holds data only).
+        private static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
-                return false;
-            return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && CanSerialize(f.FieldType);
+            return Player.IsSerialized(f) && CanSerialize(f.FieldType);
         }
 
-        private static bool CanSerialize(Type t)
+        internal static bool CanSerialize(Type t)
         {
             if (t.IsPrimitive)
                 return t != typeof(IntPtr) && t != typeof(UIntPtr);
@@ -95,7 +94,7 @@ namespace UnityEngine
                 && !typeof(Object).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
         }
 
-        private static object Create(Type t)
+        internal static object Create(Type t)
         {
             return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true)

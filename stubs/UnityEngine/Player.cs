@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float time;
         public static float deltaTime = 1f / 30f;
         public static float timeScale = 1f;
-        public static int frameCount;
 
         public static float unscaledTime
         {
@@ -62,11 +61,16 @@ namespace UnityEngine
             return type.Assembly != typeof(Object).Assembly && !type.Assembly.GetName().Name.StartsWith("System");
         }
 
+        // Unity's rule: public or [SerializeField] fields of serializable types or engine object references.
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
                 return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
+                return false;
+            var t = f.FieldType.IsArray ? f.FieldType.GetElementType()
+                : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+            return typeof(Object).IsAssignableFrom(t) || UnityContractResolver.CanSerialize(f.FieldType);
         }
 
         internal static MethodInfo FindMethod(Type type, string name)
@@ -93,6 +97,11 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
             }
+        }
+
+        internal static bool Awoken(Behaviour b)
+        {
+            return states.TryGetValue(b, out var s) && s.awoken;
         }
 
         internal static void Register(Component c)
@@ -178,7 +187,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             foreach (var b in behaviours.ToArray())
             {
                 if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy || !states[b].awoken)
@@ -266,27 +274,10 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        /// <summary>Destroys everything and resets the clock (a fresh start).</summary>
-        public static void Reset()
-        {
-            foreach (var root in roots.ToArray())
-                DestroyNow(root);
-            roots.Clear();
-            coroutines.Clear();
-            invokes.Clear();
-            destroyQueue.Clear();
-            behaviours.Clear();
-            states.Clear();
-            Time.time = 0;
-            Time.frameCount = 0;
-            activeScene = -1;
-            pendingScene = -1;
-        }
-
-        /// <summary>Every live root object, for the host's display.</summary>
+        /// <summary>Every root object in the scenes (not the prefabs), for the host's display.</summary>
         public static GameObject[] Roots
         {
-            get { return roots.ToArray(); }
+            get { return roots.Where(root => !root.asset).ToArray(); }
         }
 
         public static IEnumerable<GameObject> Hierarchy(GameObject root)
@@ -389,8 +380,6 @@ namespace UnityEngine.SceneManagement
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone;
-        public bool allowSceneActivation = true;
     }
 
     public static class SceneManager
