@@ -43,15 +43,15 @@ namespace Game.Tests
                 start.Environment["GAME_SERVER_DIR"] = ServerDir;
             using (var process = Process.Start(start))
             {
+                var output = process.StandardOutput.ReadToEndAsync();
                 var error = process.StandardError.ReadToEndAsync();
                 var input = new StreamWriter(process.StandardInput.BaseStream, new System.Text.UTF8Encoding(false));
                 input.Write(string.Join("\n", commands) + "\n");
                 input.Close();
-                var output = process.StandardOutput.ReadToEnd();
                 if (!process.WaitForExit(180000))
-                    process.Kill();
+                    process.Kill(true);
                 Log = error.Result;
-                return output;
+                return output.Result;
             }
         }
 

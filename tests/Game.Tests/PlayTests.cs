@@ -63,13 +63,13 @@ namespace Game.Tests
             {
                 game.SeedProgress(1, 7, 7);
                 var screen = game.Play("wait 2", Start, "wait 3", "tap GameManager.DisplayAWord", "wait 1", "show");
-                var offer = Regex.Match(screen, "hintOffer/mainTextUI: (\\d+)");
-                var price = offer.Success ? int.Parse(offer.Groups[1].Value) : 120;
-                Assert.Contains("GameManager/coinsNumberText: " + (200 - price), screen);
+                // The server's hint offer takes a quarter off the 120 coins.
+                Assert.Contains("GameManager/hintOffer/mainTextUI: 90", screen);
+                Assert.Contains("GameManager/coinsNumberText: 110", screen);
                 Assert.Equal("ب _ _ | _ _ _ | _ _ _ | _ _ _ _", Rows(screen));
                 var again = game.Play("wait 2", Start, "wait 3", "show");
                 Assert.Equal("ب _ _ | _ _ _ | _ _ _ | _ _ _ _", Rows(again));
-                Assert.Equal((200 - price).ToString(), game.Saved("coins"));
+                Assert.Equal("110", game.Saved("coins"));
             }
         }
 
@@ -114,34 +114,46 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SwipeLineRunsSmoothlyThroughTheActivePointsInOrder()
+        public void SwipeLineRunsSmoothlyThroughTheTouchedLettersAndGoesWithTheFinger()
         {
-            var line = new GameObject("curvedLine").AddComponent<CurvedLineRenderer>();
-            var at = new[] { new Vector3(0, 0, -5), new Vector3(1, 1, -5), new Vector3(2, 0, -5), new Vector3(9, 9, -5) };
-            for (var i = 0; i < at.Length; i++)
+            using (var game = new GameRun())
             {
-                var point = new GameObject("wordrender_" + (i + 1)).AddComponent<CurvedLinePoint>();
-                point.transform.SetParent(line.transform);
-                point.transform.position = at[i];
-                point.gameObject.SetActive(i < 3);
-            }
+                // The host's start and scenes, in this process, so the line can be read while the finger is down.
+                System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", game.DataDir);
+                Host.Shell.Start();
+                Host.Shell.Execute("wait 2", System.IO.TextWriter.Null);
+                Host.Shell.Execute("back", System.IO.TextWriter.Null);
+                var tiles = GameManager._interface.circleWordParent.GetComponentsInChildren<CircleWordScript>();
+                var touched = tiles.Select(t => t.mainWord.transform.position + new Vector3(0, 0, -5)).ToArray();
+                Input.fingerDown = true;
+                foreach (var tile in tiles)
+                {
+                    Input.touched = null;
+                    Player.Frame();
+                    Input.touched = tile.GetComponentsInChildren<Collider>()[0];
+                    Player.Frame();
+                }
 
-            line.Update();
-            var renderer = line.GetComponent<LineRenderer>();
-            var drawn = new Vector3[renderer.positionCount];
-            renderer.GetPositions(drawn);
-            Assert.True(drawn.Length > 12);
-            Assert.Equal(at[0], drawn[0]);
-            Assert.Equal(at[2], drawn[drawn.Length - 1]);
-            Assert.Contains(at[1], drawn);
-            // Between the points the line bends: x keeps rising, y stays between the ends and the middle.
-            for (var i = 1; i < drawn.Length; i++)
-            {
-                Assert.True(drawn[i].x > drawn[i - 1].x);
-                Assert.InRange(drawn[i].y, -0.01f, 1.2f);
-            }
+                var line = GameManager._interface.lineRender;
+                var drawn = new Vector3[line.positionCount];
+                line.GetPositions(drawn);
+                Assert.Equal(3, touched.Distinct().Count());
+                Assert.True(Vector3.Distance(touched[0], drawn[0]) < 0.01f);
+                Assert.True(Vector3.Distance(touched[2], drawn[drawn.Length - 1]) < 0.01f);
+                var second = System.Array.FindIndex(drawn, p => Vector3.Distance(p, touched[1]) < 0.01f);
+                Assert.True(second > 0);
+                // Smoothed: more points than letters, and they bend off the straight line between the first two.
+                Assert.True(drawn.Length > 6);
+                var middle = drawn.Take(second).Skip(1).ToArray();
+                var a = touched[0];
+                var b = touched[1];
+                Assert.Contains(middle, p => System.Math.Abs((b.x - a.x) * (p.y - a.y) - (b.y - a.y) * (p.x - a.x)) / Vector3.Distance(a, b) > 1f);
 
-            Assert.Contains(drawn, p => p.y > 0.1f && p.y < 0.99f && p.x > 0.1f && p.x < 0.9f);
+                Input.touched = null;
+                Input.fingerDown = false;
+                Player.Frame();
+                Assert.Equal(0, line.positionCount);
+            }
         }
 
         // The letters on the circle, in tile order, for each show.

@@ -29,7 +29,7 @@ namespace Game.Tests
 
                 var screen = game.Play("wait 2", "tap GameManager.SetupPurchaseTransaction 700123", "wait 1", "show");
                 Assert.Equal("700123", game.Saved("tranid"));
-                Assert.Contains("404", game.Log);
+                Assert.Contains("[ERROR]: 404 Not Found", game.Log);
                 Assert.DoesNotContain("loadingDisplayPanelB (open)", screen);
                 Assert.Contains("GameManager/coinsNumberText: 200", screen);
             }

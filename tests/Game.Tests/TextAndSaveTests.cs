@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UPersian.Components;
 using UPersian.Utils;
@@ -11,7 +12,14 @@ namespace Game.Tests
         [Fact]
         public void RtlTextShapesPersianForDisplay()
         {
-            var text = new GameObject("title").AddComponent<RtlText>();
+            // The first commit's example component in a scene of its own, built as the host builds scenes.
+            Player.scenes[9] = () => Player.Fill(new GameObject("example").AddComponent<UPersianTextExample>().gameObject);
+            Player.LoadScene(9);
+            var text = Player.Roots.Single(root => root.name == "example").GetComponentsInChildren<RtlText>()[0];
+            Assert.Equal("سلام بدون نیاز به تغییر متن!", text.BaseText);
+            Assert.Equal(text.BaseText.RtlFix(), text.text);
+            Assert.StartsWith("!", text.text);
+            Assert.EndsWith("\uFEE1\uFEFC\uFEB3", text.text);
             text.text = "سلام\nدل";
             // Initial seen, final lam-alef, isolated meem, laid out left to right; each line on its own.
             Assert.Equal("\uFEE1\uFEFC\uFEB3\n\uFEDD\uFEA9", text.text);
