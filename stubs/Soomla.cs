@@ -1,6 +1,5 @@
 // Stand-in for the Soomla Store billing SDK (market in-app billing): no market, no payment. A
-// purchase answers unpaid (cancelled) on a later frame; only a test's own call to
-// StoreInventory.ReportPurchase reports a paid purchase.
+// purchase answers unpaid (cancelled) on a later frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -67,19 +66,6 @@ namespace Soomla.Store
             Debug.Log("Soomla: purchase of " + itemId + " not paid (no market here)");
             NextFrame.Later(() => StoreEvents.OnMarketPurchaseCancelled?.Invoke(item));
         }
-
-        public static void ReportPurchase(string itemId, string payload, string orderId, string purchaseToken)
-        {
-            PurchasableVirtualItem item = null;
-            if (SoomlaStore.Items == null || itemId == null || !SoomlaStore.Items.TryGetValue(itemId, out item))
-            {
-                StoreEvents.OnUnexpectedStoreError?.Invoke("unknown item " + itemId);
-                return;
-            }
-            var extra = new Dictionary<string, string> { { "orderId", orderId }, { "purchaseToken", purchaseToken } };
-            StoreEvents.OnMarketPurchase?.Invoke(item, payload, extra);
-        }
-
     }
 
     public static class StoreEvents

@@ -133,9 +133,6 @@ namespace UnityEngine
     {
         [SerializeField] private List<Vector3> m_Positions = new List<Vector3>();
 
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-
         public int positionCount
         {
             get { return m_Positions.Count; }
@@ -154,31 +151,10 @@ namespace UnityEngine
             positionCount = count;
         }
 
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index < 0 || index >= m_Positions.Count)
-            {
-                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
-                return;
-            }
-            m_Positions[index] = position;
-        }
-
         public void SetPositions(Vector3[] positions)
         {
             for (int i = 0; i < positions.Length && i < m_Positions.Count; i++)
                 m_Positions[i] = positions[i];
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
 
         public int GetPositions(Vector3[] positions)
@@ -193,11 +169,10 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 
@@ -215,13 +190,11 @@ namespace UnityEngine
 
         public int width { get; }
         public int height { get; }
-        public int depth { get; }
 
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
     }
 
@@ -243,10 +216,6 @@ namespace UnityEngine
         }
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
-        {
-        }
-
-        public void Apply()
         {
         }
 
@@ -349,23 +318,6 @@ namespace UnityEngine
         public int length
         {
             get { return list.Count; }
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        // Returns the new key's index, or -1 when a key already sits at that time.
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < list.Count && list[i].time < key.time)
-                i++;
-            if (i < list.Count && list[i].time == key.time)
-                return -1;
-            list.Insert(i, key);
-            return i;
         }
 
         // Sets both tangents to the slope through the neighbouring keys (one-sided at the ends);

@@ -66,17 +66,6 @@ namespace UnityEngine
             Set(key, new JValue(value));
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            var t = Get(key, JTokenType.Float);
-            return t == null ? defaultValue : (float)t;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, new JValue((double)value));
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             var t = Get(key, JTokenType.String);
@@ -88,26 +77,11 @@ namespace UnityEngine
             Set(key, new JValue(value ?? ""));
         }
 
-        public static bool HasKey(string key)
-        {
-            lock (gate)
-                return Values[key] != null;
-        }
-
         public static void DeleteKey(string key)
         {
             lock (gate)
             {
                 Values.Remove(key);
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                Values.RemoveAll();
                 Save();
             }
         }
