@@ -85,6 +85,8 @@ namespace Host
             foreach (var item in new[] { gm.chapterManager.newChapter, gm.chapterManager.levelChapterUI.eventShow[1].GetComponent<ItemScript>() })
                 item.buttonItem = item.gameObject.AddComponent<UnityEngine.UI.Button>();
             gm.chapterManager.content.SetParent(gm.chapterManager.chapterRoot.transform, false);
+            // The special words' rows are the special-word list's content.
+            gm.sp_parent.SetParent(gm.specialWordsListPanel.transform, false);
 
             // Templates, panels and effects that the code shows with SetActive(true) start hidden.
             Hide(gm, "tutorialsPanel challengeTutorial gameShopPanel askFriendsButton freeHintsButton specialWordsButton "

@@ -46,6 +46,10 @@ namespace Host
                 case "back":
                     Input.PressKey("escape");
                     break;
+                case "open":
+                case "close":
+                    Window(parts[0] == "open", arg, output);
+                    break;
                 case "wait":
                     Run(float.Parse(arg, CultureInfo.InvariantCulture));
                     return !Application.quitRequested;
@@ -131,6 +135,21 @@ namespace Host
             {
                 Debug.LogException(e.InnerException);
             }
+        }
+
+        // What a scene button does to a window: shows it, or, as a button inside it, hides it, and a
+        // window that the back key lists leaves that list.
+        private static void Window(bool open, string name, TextWriter output)
+        {
+            var window = name == null ? null : Find(typeof(Transform), name)?.gameObject;
+            if (window == null)
+            {
+                output.WriteLine("no window " + name);
+                return;
+            }
+            if (!open)
+                (window.GetComponent(typeof(EscapeScipt)) as EscapeScipt)?.RemoveEscape();
+            window.SetActive(open);
         }
 
         private static object Convert(string value, Type type)

@@ -66,6 +66,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WindowsOpenAndCloseAsTheScenesButtonsDoAndLeaveTheBackKeysList()
+        {
+            using (var game = ServerTests.Player(19))
+            {
+                var shows = game.Play("wait 3", "tap GameManager.StartGame", "wait 3", "swipe ناشی", "wait 3",
+                    "open hiddenWordsPanel", "tap GameManager.OpenHiddenWords true", "show", "back", "open pauseMenu", "show",
+                    "back", "show", "tap GameManager.OpenShop", "tap GameManager.CloseShop", "close gameShopPanel", "back",
+                    "show").Split("lastVersionText");
+                Assert.Contains("GameManager/hiddenWordsPanel/textUI: 1/5", shows[0]);
+                Assert.Contains("GameManager/hiddenWordsPanel/mainTextUI: +10", shows[0]);
+                Assert.Contains("GameManager/pauseMenu (open)", shows[1]);
+                Assert.DoesNotContain("hiddenWordsPanel (open)", shows[1]);
+                Assert.DoesNotContain("pauseMenu (open)", shows[2]);
+                Assert.Contains(Quit, shows[3]);
+            }
+
+            // A player who has not seen the challenge's tutorial: it waits over the paused clock for its start button.
+            using (var game = Menu(34, chapter: 3))
+            {
+                var shows = game.Play("wait 3", "tap GameManager.StartChallengeTutorial", "wait 2",
+                    "tap GameManager.Menu_OpenDailyChallenge", "tap GameManager.Menu_StartDailyChallenge",
+                    "tap MessageScript.Button_Ok messagePanel", "wait 4", "show", "tap GameManager.StartChallengeAfterTutorial",
+                    "close tutorialsPanel_5", "wait 3", "show", "open specialWordsListPanel", "show").Split("lastVersionText");
+                Assert.Contains("GameManager/tutorialsPanel_5 (open)", shows[0]);
+                Assert.DoesNotContain("tutorialsPanel_5", shows[1]);
+                Assert.Contains("GameManager/challengeWordsUI/textUI: 01:2", shows[1]);
+                Assert.DoesNotContain("RowLine_01", shows[1]);
+                Assert.Contains("GameManager/specialWordsListPanel/sp_parent/RowLine_01/textUI: +", shows[2]);
+            }
+        }
+
+        [Fact]
         public void BackOrCancelOnTheQuitQuestionKeepsTheGame()
         {
             using (var game = Menu(5))
