@@ -28,7 +28,6 @@ namespace Host
         private static void StartUp()
         {
             Root<FastStartScript>("FastStart").fastLevelLoadID = 2;
-            Root<MobileAds>("MobileAds");
             Root<GameControllerExample>("Notifications");
             var startup = Root<StartupGame>("StartupGame");
             Hide(startup, "fadePanel");
@@ -45,6 +44,10 @@ namespace Host
             // The coins line belongs to the coins part of the message, which the message shows on demand.
             message.messagePanel.mainTextV2UI.transform.SetParent(message.messagePanel.eventShow[0].transform, false);
 
+            // The ad manager lives for the whole run from the first game scene: it starts with a game
+            // interface to read (MobileAds.Start, RequestBannerAd), and wakes before GameManager uses it.
+            if (MobileAds.mobile_ads == null)
+                Root<MobileAds>("MobileAds");
             var gm = new GameObject("GameManager").AddComponent<GameManager>();
             gm.mainMenu = menu;
             // The prefabs, made once: the purchase object, and the music player that lives for the whole run.

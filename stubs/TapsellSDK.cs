@@ -1,6 +1,7 @@
 // Stand-in for the Tapsell ad SDK: test mode, no network, no real ads. Requests answer on a later
-// frame (video ads are always available, banners never are); a shown ad ends on a later frame as
-// completed and rewarded and then calls the reward listener that is set at that time.
+// frame (video ads and native banners are always filled with a test ad, standard banners never are);
+// a shown ad ends on a later frame as completed and rewarded and then calls the reward listener that
+// is set at that time.
 using System;
 using UnityEngine;
 
@@ -115,7 +116,7 @@ namespace TapsellSDK
             Action<TapsellNativeBannerAd> onRequestFilled, Action<string> onNoAdAvailable,
             Action<TapsellError> onError, Action<string> onNoNetwork)
         {
-            NextFrame.Later(() => onNoAdAvailable?.Invoke(zoneId));
+            NextFrame.Later(() => onRequestFilled?.Invoke(new TapsellNativeBannerAd { adId = Guid.NewGuid().ToString("N") }));
         }
 
         public static void requestBannerAd(string zoneId, int bannerType, int horizontalGravity, int verticalGravity,

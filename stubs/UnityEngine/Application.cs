@@ -1,5 +1,6 @@
 // Unity engine stand-in: Application, RuntimePlatform, NetworkReachability, Screen, SleepTimeout,
-// Debug (to standard error) and GUIUtility.
+// Debug (to standard error) and GUIUtility. The player stood in for is the game's own build, which is
+// Android; the Android bridge still throws, as there is no Java VM here.
 using System;
 using System.IO;
 
@@ -33,7 +34,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.LinuxPlayer; }
+            get { return RuntimePlatform.Android; }
         }
 
         public static bool isEditor

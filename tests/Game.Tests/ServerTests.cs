@@ -80,6 +80,46 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void BannersAndEveryThirdLevelsFullScreenAdStartAtTheServersLevelAndSpareAPayingPlayer()
+        {
+            // Levels 19 to 22, each finished and left by its next-level button; the ad banners start at 20.
+            var commands = new[] { "wait 3", "tap GameManager.StartGame", "wait 3", "swipe شام", "swipe میش", "swipe نیش",
+                "swipe ماشین", "wait 4", "show", "tap GameManager.NextMainLevels", "wait 3", "swipe بیت", "swipe سنت",
+                "swipe بستن", "swipe نیست", "swipe بستنی", "wait 4", "show", "tap GameManager.OnNativeClick",
+                "tap GameManager.NextMainLevels", "wait 3", "swipe تک", "swipe ترک", "swipe کور", "swipe تور", "swipe کبوتر",
+                "wait 4", "tap GameManager.NextMainLevels", "wait 100", "open naitveAds2Panel", "show",
+                "tap GameManager.OnNativeClick2", "close naitveAds2Panel", "swipe پند", "swipe دره", "swipe پرده", "swipe پرنده",
+                "wait 4", "tap GameManager.NextMainLevels", "wait 3", "tap GameManager.GoToMenu", "wait 4", "show" };
+            using (var game = Player(19))
+            {
+                // Each show from its coins line on, where the ad panels come last.
+                var shows = game.Play(commands).Split("GameManager/coinsNumberText:");
+                Assert.Contains("GameManager/completedPanel (open)", shows[1]);
+                Assert.DoesNotContain("naitveAdsPanel", shows[1]);
+                Assert.Contains("GameManager/naitveAdsPanel/mainTextV2UI: Test ad", shows[2]);
+                Assert.Contains("GameManager/naitveAdsPanel/textUI: Test ad description", shows[2]);
+                Assert.Contains("GameManager/naitveAdsPanel/mainTextUI: Open", shows[2]);
+                Assert.Contains("GameManager/televisionButton (open)", shows[3]);
+                Assert.Contains("GameManager/naitveAds2Panel/textUI: Test ad", shows[3]);
+                Assert.Contains("GameManager/naitveAdsPanel/mainTextV2UI: Test ad", shows[4]);
+                Assert.Equal(2, game.Log.Split("Tapsell: native banner clicked").Length - 1);
+                // One full-screen ad, once levels 20, 21 and 22 are completed.
+                var ads = game.Log.Split("Open Ads!");
+                Assert.Equal(2, ads.Length);
+                Assert.Contains("\"allLv\":23", ads[0]);
+            }
+            using (var game = Player(19))
+            {
+                game.Seed("purcu", 1);
+                var screen = game.Play(commands);
+                Assert.DoesNotContain("Test ad", screen);
+                Assert.DoesNotContain("televisionButton", screen);
+                Assert.DoesNotContain("Open Ads!", game.Log);
+                Assert.DoesNotContain("native banner clicked", game.Log);
+            }
+        }
+
         // A player at this absolute level (chapters of twelve) with 500 coins, no chest due, who has seen
         // the announcement and the challenge tutorial.
         internal static GameRun Player(int level, int coins = 500)
