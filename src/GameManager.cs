@@ -352,7 +352,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Returns the last source in the array that is not playing. Returns null when every source is
-    /// busy, so callers must cope with a null source.
+    /// busy; PlaySounds then plays nothing.
     /// </summary>
     public AudioSource GetAudioSource()
     {
@@ -2483,9 +2483,15 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The clip and volume are always assigned. Playback happens only when sound effects are on.
+    /// A null source (every pooled source busy) plays nothing.
     /// </summary>
     public void PlaySounds(AudioSource aSource, AudioClip aClip)
     {
+        if (aSource == null)
+        {
+            return;
+        }
+
         aSource.clip = aClip;
         aSource.volume = 0.65f;
         if (GameCenter.Audio.gameAudio)
@@ -3759,7 +3765,7 @@ public class GameManager : MonoBehaviour
             yield break;
         }
 
-        var loadDate = GameCenter.LoadGame("dtr", DateTime.Now.ToString());
+        var loadDate = GameCenter.LoadGame("dtr", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
         var dtSave = StringToDateTime(loadDate);
         var actDate = DateTime.Compare(DateTime.Now, dtSave);
         Debug.Log("DateTime Compare: " + actDate);
@@ -3812,7 +3818,7 @@ public class GameManager : MonoBehaviour
             // The next chest unlocks 24 hours after this one, and a local notification is
             // scheduled for that time.
             var sysDate = DateTime.Now.AddDays(1);
-            GameCenter.SaveGame("dtr", sysDate.ToString());
+            GameCenter.SaveGame("dtr", sysDate.ToString(System.Globalization.CultureInfo.InvariantCulture));
             PlayerPrefs.SetInt("dvt", 0);
             db_count = PlayerPrefs.GetInt("dbc", 0);
             db_count++;

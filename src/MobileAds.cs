@@ -255,6 +255,12 @@ public class MobileAds : MonoBehaviour
                     yield return (object) new WaitForSeconds((float) MobileAds.newNativeAdsTime_a);
                 }
             }
+            else
+            {
+                // No game interface yet (start-up, or between scenes): wait a frame and look again.
+                yield return (object) new WaitForEndOfFrame();
+                continue;
+            }
             // Both banners are cleared before the interface reloads, so click handlers ignore a
             // stale ad until a new one is filled.
             MobileAds.nativeAd = (TapsellNativeBannerAd) null;
@@ -828,7 +834,7 @@ public class MobileAds : MonoBehaviour
                     if (!message_ok.hint_date_support)
                     {
                         hint_endTime = false;
-                        message_ok.hint_offer_date = DateTime.Now.AddSeconds((double) message_ok.hint_offer_time).ToString();
+                        message_ok.hint_offer_date = DateTime.Now.AddSeconds((double) message_ok.hint_offer_time).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                     Debug.Log((object) ("actDate: " + (object) actDate));
                     GameManager.offer_store.date = message_ok.hint_offer_date;

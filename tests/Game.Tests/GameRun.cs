@@ -27,6 +27,9 @@ namespace Game.Tests
         /// <summary>The game server stand-in's folder for the next runs; null: the host's copy of stubs/server.</summary>
         public string ServerDir;
 
+        /// <summary>The device's language and region for the next runs (LANG, for example fa_IR.UTF-8); null: this process's.</summary>
+        public string Culture;
+
         /// <summary>Starts the game, feeds it the commands and returns what it printed.</summary>
         public string Play(params string[] commands)
         {
@@ -41,6 +44,8 @@ namespace Game.Tests
             start.Environment["GAME_DATA_DIR"] = DataDir;
             if (ServerDir != null)
                 start.Environment["GAME_SERVER_DIR"] = ServerDir;
+            if (Culture != null)
+                start.Environment["LANG"] = Culture;
             using (var process = Process.Start(start))
             {
                 var output = process.StandardOutput.ReadToEndAsync();

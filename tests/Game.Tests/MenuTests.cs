@@ -24,6 +24,14 @@ namespace Game.Tests
                 Assert.Equal(1, (int)game.Pref("dbc"));
                 Assert.Contains("LocalNotification: #1 due " + next.ToString("yyyy-MM-dd"), game.Log);
             }
+
+            // On a Persian device the chest just opened is not offered again at the next start.
+            using (var game = Menu(8, chestDue: true))
+            {
+                game.Culture = "fa_IR.UTF-8";
+                game.Play("wait 1", "tap GameManager.DailyBonusUpdate dailyBonusChest", "wait 5");
+                Assert.DoesNotContain(Chest, game.Play("wait 1", "show"));
+            }
         }
 
         [Fact]

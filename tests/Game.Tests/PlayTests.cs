@@ -156,6 +156,31 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void WordsReleasedWhileEveryPooledSoundStillPlaysFillTheirRows()
+        {
+            using (var game = new GameRun())
+            {
+                game.SeedProgress(1, 7, 7);
+                System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", game.DataDir);
+                Host.Shell.Start();
+                Host.Shell.Execute("wait 2", System.IO.TextWriter.Null);
+                Host.Shell.Execute(Start, System.IO.TextWriter.Null);
+                Host.Shell.Execute("wait 3", System.IO.TextWriter.Null);
+                foreach (var source in GameManager._interface.autoSelectSource)
+                {
+                    source.clip = GameManager._interface.guessSelectAudio;
+                    source.loop = true;
+                    source.Play();
+                }
+
+                var screen = new System.IO.StringWriter();
+                foreach (var command in new[] { "swipe بار", "swipe ابر", "show" })
+                    Host.Shell.Execute(command, screen);
+                Assert.Equal("ب ا ر | ا ب ر | _ _ _ | _ _ _ _", Rows(screen.ToString()));
+            }
+        }
+
         // The letters on the circle, in tile order, for each show.
         private static List<string> Circles(string screen)
         {

@@ -38,6 +38,13 @@ namespace Game.Tests
                 Assert.Contains("GameManager/coinsNumberText: 290", shows[3]);
                 Assert.Contains("\"endTime\":true", game.Saved("offst"));
             }
+
+            // On a Persian device the offer's end date reads back as it was saved, so the offer runs.
+            using (var game = Player(10))
+            {
+                game.Culture = "fa_IR.UTF-8";
+                Assert.Contains("GameManager/hintOffer/mainTextUI: 90", game.Play("tap GameManager.StartGame", "wait 3", "show"));
+            }
         }
 
         [Fact]
