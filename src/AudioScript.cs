@@ -79,7 +79,7 @@ public struct AudioStuff
             {
                 aSource.Pause();
             }
-            pauseAudio = GameCenter.Audio.musicAudio;
+            pauseAudio = !GameCenter.Audio.musicAudio;
         }
         else if (audioType == audioTy.GameSound)
         {
@@ -91,7 +91,7 @@ public struct AudioStuff
             {
                 aSource.Pause();
             }
-            pauseAudio = GameCenter.Audio.gameAudio;
+            pauseAudio = !GameCenter.Audio.gameAudio;
         }
     }
 

@@ -23,7 +23,7 @@ public class EscapeScipt : MonoBehaviour
     {
         if (adsSupport && !escapeSupport)
         {
-            GameManager._interface.NamaBanner(true);
+            GameManager._interface.NamaBanner(false);
         }
     }
 

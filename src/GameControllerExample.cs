@@ -79,13 +79,13 @@ public class GameControllerExample : MonoBehaviour
 	{
 	}
 
-    public void SendLocalNotification(string text, DateTime sentAfter, string small_icon = "", string sound_name = "")
+    public void SendLocalNotification(string text, DateTime sentAfter, string small_icon = "noti_a", string sound_name = "default")
     {
         try
         {
             LocalNotification.SendNotification(
                 id: 1,
-                delay: 86400000,
+                delay: (long) (sentAfter - DateTime.Now).TotalMilliseconds,
                 title: null,
                 message: text,
                 fillColor: new Color32(255, 68, 68, 255),
@@ -93,8 +93,8 @@ public class GameControllerExample : MonoBehaviour
                 vibrate: false,
                 lights: true,
                 bigIcon: null,
-                smallIcon: "noti_a",
-                soundName: "default"
+                smallIcon: small_icon,
+                soundName: sound_name
             );
         }
         catch

@@ -1258,6 +1258,7 @@ public class GameManager : MonoBehaviour
     {
         try
         {
+            store_text = new string[3];
             var request = WebRequest.Create(
                 "http://api.vajehyab.com/v3/search?token=YOUR_VAJEHYAB_TOKEN&q=" + findMainWx + "&type=exact&filter=amid,moein,motaradef");
             var response = request.GetResponse();
@@ -1275,7 +1276,6 @@ public class GameManager : MonoBehaviour
             Debug.Log(nCounter);
             // Three result slots. Each result is appended as its source name, a line break and its
             // text.
-            store_text = new string[3];
             for (var i = 0; i < nCounter; i++)
             {
                 var src = (string) parsedData["data"]["results"][i]["source"];
@@ -2917,7 +2917,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Marks saved words as found before the rows are built. Indices past the end of this level's
-    /// word list are skipped.
+    /// word list are dropped from the list.
     /// </summary>
     private void DisplayNormalFindingWords()
     {
@@ -2929,7 +2929,7 @@ public class GameManager : MonoBehaviour
             if (id > words_num)
             {
                 Debug.Log("+++ Word is not found: " + id);
-                normalWordAdd.Remove(i);
+                normalWordAdd.RemoveAt(i--);
                 continue;
             }
 
@@ -3006,7 +3006,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Reveals the saved hint letters again after a reload. The key is chapter and level
-    /// concatenated.
+    /// concatenated, with "_" between them from chapter 10 on, so chapter 11 level 2 and chapter 1
+    /// level 12 keep keys of their own while earlier chapters keep their saved keys.
     /// </summary>
     private void DisplayGuessWords()
     {
@@ -3018,7 +3019,7 @@ public class GameManager : MonoBehaviour
             if (id > words_num)
             {
                 Debug.Log("+++ Guess Word is not found: " + id);
-                guessWordList.Remove(i);
+                guessWordList.RemoveAt(i--);
                 continue;
             }
 
@@ -3033,7 +3034,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        var getStr = GameCenter.LoadGame("gwn" + chapterNumber + "" + levelNumber, "{}");
+        var getStr = GameCenter.LoadGame("gwn" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, "{}");
         var store = JsonUtility.FromJson<osapp.HiddenWord>(getStr);
         if (store.hw == null)
         {
@@ -3053,7 +3054,7 @@ public class GameManager : MonoBehaviour
         var saveStr = JsonUtility.ToJson(pas);
         if (!GameCenter.challengeTimer)
         {
-            GameCenter.SaveGame("gwn" + chapterNumber + "" + levelNumber, saveStr);
+            GameCenter.SaveGame("gwn" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, saveStr);
         }
 
         Debug.Log(saveStr);
@@ -3308,7 +3309,7 @@ public class GameManager : MonoBehaviour
     private void NextLevelUpdate()
     {
         GameCenter.DeleteKey("fnw" + fakeLevel);
-        GameCenter.DeleteKey("gwn" + chapterNumber + "" + levelNumber);
+        GameCenter.DeleteKey("gwn" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber);
         PlayerPrefs.DeleteKey("stRand");
         var fcx = PlayerPrefs.GetInt("fcx", -1);
         if (fakeLevel == fcx)
@@ -3840,10 +3841,13 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Keyed by chapter and level as the saved hints are (see DisplayGuessWords).
+    /// </summary>
     private void LoadHiddenWordsFinding()
     {
         osapp.HiddenWord store = null;
-        var getStr = GameCenter.LoadGame("fhw" + chapterNumber + "" + levelNumber, "{}");
+        var getStr = GameCenter.LoadGame("fhw" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, "{}");
         store = JsonUtility.FromJson<osapp.HiddenWord>(getStr);
         if (store.hw == null)
         {
@@ -3861,7 +3865,7 @@ public class GameManager : MonoBehaviour
         var pas = new osapp.HiddenWord();
         pas.hw = hiddenWordAdd.ToArray();
         var saveStr = JsonUtility.ToJson(pas);
-        GameCenter.SaveGame("fhw" + chapterNumber + "" + levelNumber, saveStr);
+        GameCenter.SaveGame("fhw" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, saveStr);
         Debug.Log(saveStr);
     }
 

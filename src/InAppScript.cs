@@ -674,6 +674,9 @@ public class InAppScript : MonoBehaviour
 	public void ShowToast (string toastString)
 	{
 		this.toastString = toastString;
+		if (currentActivity == null) {
+			SetupToast ();
+		}
 		currentActivity.Call ("runOnUiThread", new AndroidJavaRunnable (showToastInternal));
 	}
 

@@ -76,6 +76,7 @@ public class MobileAds : MonoBehaviour
     public static int video_max_timer;
     private static float video_timer;
     private bool fullbannerAd;
+    private bool fullbannerFailed;
     public bool onMenuNativeBanner = true;
     public bool onWindowsNativeBanner = true;
     public bool onLevelFullscreenBanner = true;
@@ -219,11 +220,12 @@ public class MobileAds : MonoBehaviour
     private IEnumerator TapsellFullscreenBanner()
     {
         this.RequestAd_Level(this.binabini_zoneid_a, false);
-        // Waits frame by frame until RequestAd_Level's available callback sets fullbannerAd. No
-        // other outcome sets the flag.
-        while (!this.fullbannerAd)
+        // Waits frame by frame until RequestAd_Level's available callback sets fullbannerAd, or its
+        // no-ad, error or no-network callback sets fullbannerFailed; only a filled ad is shown.
+        while (!this.fullbannerAd && !this.fullbannerFailed)
             yield return (object) new WaitForEndOfFrame();
-        this.ShowAds();
+        if (this.fullbannerAd)
+            this.ShowAds();
     }
 
     public void SetMassageLog(string str)
@@ -441,6 +443,7 @@ public class MobileAds : MonoBehaviour
     {
         // Reset before the request so that an ad from an earlier call is not treated as ready.
         this.fullbannerAd = false;
+        this.fullbannerFailed = false;
         Tapsell.requestAd(zone, cached, (Action<TapsellAd>) (result =>
         {
             Debug.Log((object) "Action: onAdAvailable");
@@ -451,14 +454,17 @@ public class MobileAds : MonoBehaviour
         {
             Debug.Log((object) "No Ad Available");
             this.SetMassageLog("onNoAdAvailable , " + zoneId);
+            this.fullbannerFailed = true;
         }), (Action<TapsellError>) (error =>
         {
             Debug.Log((object) error.error);
             this.SetMassageLog("onError: " + error.error + " , " + error.zoneId);
+            this.fullbannerFailed = true;
         }), (Action<string>) (zoneId =>
         {
             Debug.Log((object) "No Network");
             this.SetMassageLog("onNoNetwork , " + zoneId);
+            this.fullbannerFailed = true;
         }), (Action<TapsellAd>) (result =>
         {
             Debug.Log((object) "Expiring");
@@ -878,7 +884,7 @@ public class MobileAds : MonoBehaviour
         {
             if ((UnityEngine.Object) GameManager._interface.naitveAdsPanel != (UnityEngine.Object) null && !message_ok.menu_banner)
                 GameManager._interface.naitveAdsPanel.gameObject.SetActive(false);
-            if (!message_ok.windows_banner)
+            if ((UnityEngine.Object) GameManager._interface.naitveAds2Panel != (UnityEngine.Object) null && !message_ok.windows_banner)
                 GameManager._interface.naitveAds2Panel.gameObject.SetActive(false);
             if ((UnityEngine.Object) GameManager._interface.naitveAds2Panel != (UnityEngine.Object) null)
                 GameManager._interface.naitveAds2Panel.gameObject.SetActive(false);

@@ -74,9 +74,10 @@ public class ShareApp {
 				fullpath = path_s + filename + ".png";
 			}
 			ShareImage (strDes, fullpath);
-		}else{
+		}
+		if(errorShared){
 			// The error panel is reached without the null check used above, so _interface must be
-			// set when a save fails.
+			// set when a save or the share fails.
 			if(storeLogo){
 				GameManager._interface.send_share_detail("game_share_error");
 			}else{
@@ -118,6 +119,7 @@ public class ShareApp {
 				RenderTexture.active = null;
 				UnityEngine.Object.Destroy(screenshotTexture);
 				byte[] bytes = screenShot.EncodeToPNG();
+				UnityEngine.Object.Destroy(screenShot);
 				
 				screen_counter = PlayerPrefs.GetInt("scounter", 0);
 				
@@ -145,8 +147,7 @@ public class ShareApp {
 	}
 
 	/// <summary>
-	/// Errors set errorShared, but this runs after the coroutine has checked that flag, so they are
-	/// not reported from here.
+	/// Errors set errorShared, which the coroutine checks once this returns and reports.
 	/// </summary>
 	public void ShareImage(string shareText, string imagePath){
 		try{
