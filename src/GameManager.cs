@@ -3006,8 +3006,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Reveals the saved hint letters again after a reload. The key is chapter and level
-    /// concatenated, with "_" between them from chapter 10 on, so chapter 11 level 2 and chapter 1
-    /// level 12 keep keys of their own while earlier chapters keep their saved keys.
+    /// (chapterLevelKey).
     /// </summary>
     private void DisplayGuessWords()
     {
@@ -3034,7 +3033,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        var getStr = GameCenter.LoadGame("gwn" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, "{}");
+        var getStr = GameCenter.LoadGame("gwn" + chapterLevelKey, "{}");
         var store = JsonUtility.FromJson<osapp.HiddenWord>(getStr);
         if (store.hw == null)
         {
@@ -3054,7 +3053,7 @@ public class GameManager : MonoBehaviour
         var saveStr = JsonUtility.ToJson(pas);
         if (!GameCenter.challengeTimer)
         {
-            GameCenter.SaveGame("gwn" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, saveStr);
+            GameCenter.SaveGame("gwn" + chapterLevelKey, saveStr);
         }
 
         Debug.Log(saveStr);
@@ -3309,7 +3308,7 @@ public class GameManager : MonoBehaviour
     private void NextLevelUpdate()
     {
         GameCenter.DeleteKey("fnw" + fakeLevel);
-        GameCenter.DeleteKey("gwn" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber);
+        GameCenter.DeleteKey("gwn" + chapterLevelKey);
         PlayerPrefs.DeleteKey("stRand");
         var fcx = PlayerPrefs.GetInt("fcx", -1);
         if (fakeLevel == fcx)
@@ -3842,12 +3841,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Keyed by chapter and level as the saved hints are (see DisplayGuessWords).
+    /// Chapter and level concatenated, with "_" between them from chapter 10 on, so chapter 11
+    /// level 2 and chapter 1 level 12 keep keys of their own while earlier chapters keep their
+    /// saved keys. The saved hints and hidden words of a level are kept under it.
     /// </summary>
+    private string chapterLevelKey => chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber;
+
     private void LoadHiddenWordsFinding()
     {
         osapp.HiddenWord store = null;
-        var getStr = GameCenter.LoadGame("fhw" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, "{}");
+        var getStr = GameCenter.LoadGame("fhw" + chapterLevelKey, "{}");
         store = JsonUtility.FromJson<osapp.HiddenWord>(getStr);
         if (store.hw == null)
         {
@@ -3865,7 +3868,7 @@ public class GameManager : MonoBehaviour
         var pas = new osapp.HiddenWord();
         pas.hw = hiddenWordAdd.ToArray();
         var saveStr = JsonUtility.ToJson(pas);
-        GameCenter.SaveGame("fhw" + chapterNumber + (chapterNumber < 10 ? "" : "_") + levelNumber, saveStr);
+        GameCenter.SaveGame("fhw" + chapterLevelKey, saveStr);
         Debug.Log(saveStr);
     }
 
