@@ -102,52 +102,50 @@ public class MobileAds : MonoBehaviour
     {
         get
         {
-            int num1 = 0;
-            bool flag = false;
+            int draw = 0;
+            bool houseBanner = false;
             // Zero or a negative value never picks the house banner, so every rotation goes to
             // Tapsell.
             if (this.evrevio_banner_ads > 0)
             {
-                int num2 = 1000;
-                num1 = UnityEngine.Random.Range(0, num2);
+                int range = 1000;
+                draw = UnityEngine.Random.Range(0, range);
                 // Sets the house-banner chance from evrevio_banner_ads, read as a percentage. The
                 // width of a centred window is 1000 / (100 / p), using integer division. For
                 // example, p = 25 gives 100 / 25 = 4 and a width of 250, so the window is
                 // 375..625. p = 30 gives 100 / 30 = 3 and a width of 333, so the real odds round
                 // away from p.
-                int num3 = num2 / (100 / this.evrevio_banner_ads);
-                Vector2 vector2 = new Vector2((float) (num2 / 2 - num3 / 2), (float) (num2 / 2 + num3 / 2));
-                Debug.Log((object) (string.Concat((object) num1, (object) " , ", (object) vector2)));
+                int width = range / (100 / this.evrevio_banner_ads);
+                Vector2 window = new Vector2(range / 2 - width / 2, range / 2 + width / 2);
+                Debug.Log(string.Concat(draw, " , ", window));
                 // Both bounds are inclusive, so the window holds width + 1 values. With p = 10
                 // that is 450..550, or 101 of the 1000 draws.
-                if ((double) num1 >= vector2.x && (double) num1 <= vector2.y)
-                    flag = true;
+                if (draw >= window.x && draw <= window.y)
+                    houseBanner = true;
             }
-            return flag;
+            return houseBanner;
         }
     }
 
     public bool GetVideoPlayTime()
     {
-        bool flag = true;
+        bool canPlay = true;
         // "dvt" counts completed videos. This class only ever increases it, so any daily reset has
         // to happen outside this class.
-        int num1 = PlayerPrefs.GetInt("dvt", 0);
-        int num2 = GameCenter.max_video_ads;
+        int videosPlayed = PlayerPrefs.GetInt("dvt", 0);
         // A cap of zero or below disables rewarded video for everyone. The server sets this cap in
         // ServerMessageUpdate.
-        if (num2 <= 0)
+        if (GameCenter.max_video_ads <= 0)
             return false;
-        if (num1 >= GameCenter.max_video_ads)
-            flag = false;
-        return flag;
+        if (videosPlayed >= GameCenter.max_video_ads)
+            canPlay = false;
+        return canPlay;
     }
 
     public void SetVideoPlayTime()
     {
-        int num = PlayerPrefs.GetInt("dvt", 0);
-        int day = num + 1;
-        PlayerPrefs.SetInt("dvt", day);
+        int videosPlayed = PlayerPrefs.GetInt("dvt", 0) + 1;
+        PlayerPrefs.SetInt("dvt", videosPlayed);
         // Starts the cool-down that VideoPauseByTime measures. It uses unscaledTime so that
         // pausing the game with timeScale does not stretch the wait.
         MobileAds.video_timer = Time.unscaledTime;
@@ -156,7 +154,7 @@ public class MobileAds : MonoBehaviour
     private void Awake()
     {
         MobileAds.mobile_ads = this;
-        UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) this.gameObject);
+        UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
         this.videoAdsStatus = new vdStatus();
     }
 
@@ -170,7 +168,7 @@ public class MobileAds : MonoBehaviour
         if (!this.initializeVideoSdk)
         {
             this.initializeVideoSdk = true;
-            Debug.Log((object) "VideoSetup");
+            Debug.Log("VideoSetup");
             string applicationUnit = "YOUR_TAPSELL_APP_KEY";
             Tapsell.initialize(applicationUnit);
             Tapsell.setDebugMode(false);
@@ -198,7 +196,7 @@ public class MobileAds : MonoBehaviour
         // does nothing while a request is outstanding.
         var videoAvix = false;
         var timeEnd = 30;
-        yield return (object) new WaitForSeconds(6f);
+        yield return new WaitForSeconds(6f);
         while (!videoAvix)
         {
             try
@@ -208,7 +206,7 @@ public class MobileAds : MonoBehaviour
             catch
             {
             }
-            yield return (object) new WaitForSeconds((float) timeEnd);
+            yield return new WaitForSeconds(timeEnd);
         }
     }
 
@@ -223,7 +221,7 @@ public class MobileAds : MonoBehaviour
         // Waits frame by frame until RequestAd_Level's available callback sets fullbannerAd, or its
         // no-ad, error or no-network callback sets fullbannerFailed; only a filled ad is shown.
         while (!this.fullbannerAd && !this.fullbannerFailed)
-            yield return (object) new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
         if (this.fullbannerAd)
             this.ShowAds();
     }
@@ -235,7 +233,7 @@ public class MobileAds : MonoBehaviour
     public IEnumerator RequestBannerAd()
     {
         this.BuildBanner();
-        yield return (object) new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
         bool act = false;
         bool inGame = false;
         // act is never set, so this loop rotates native banners for the object's lifetime. In the
@@ -244,38 +242,38 @@ public class MobileAds : MonoBehaviour
         // before requesting new ones.
         while (!act)
         {
-            if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null)
+            if (GameManager._interface != null)
             {
                 if (GameManager._interface.mainMenu)
                 {
                     inGame = false;
-                    yield return (object) new WaitForSeconds(60f);
+                    yield return new WaitForSeconds(60f);
                 }
                 else
                 {
                     inGame = true;
-                    yield return (object) new WaitForSeconds((float) MobileAds.newNativeAdsTime_a);
+                    yield return new WaitForSeconds(MobileAds.newNativeAdsTime_a);
                 }
             }
             else
             {
                 // No game interface yet (start-up, or between scenes): wait a frame and look again.
-                yield return (object) new WaitForEndOfFrame();
+                yield return new WaitForEndOfFrame();
                 continue;
             }
             // Both banners are cleared before the interface reloads, so click handlers ignore a
             // stale ad until a new one is filled.
-            MobileAds.nativeAd = (TapsellNativeBannerAd) null;
-            MobileAds.nativeAd2 = (TapsellNativeBannerAd) null;
-            if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null)
+            MobileAds.nativeAd = null;
+            MobileAds.nativeAd2 = null;
+            if (GameManager._interface != null)
                 GameManager._interface.LoadNativeAds();
-            if (inGame && (UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null && !GameManager._interface.mainMenu)
+            if (inGame && GameManager._interface != null && !GameManager._interface.mainMenu)
             {
                 bool con_now = true;
-                if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null && GameManager._interface.completedLevelNow)
+                if (GameManager._interface != null && GameManager._interface.completedLevelNow)
                     con_now = false;
                 if (con_now)
-                    yield return (object) new WaitForSeconds((float) MobileAds.newNativeAdsTime_b);
+                    yield return new WaitForSeconds(MobileAds.newNativeAdsTime_b);
             }
             this.BuildBanner();
         }
@@ -283,7 +281,7 @@ public class MobileAds : MonoBehaviour
 
     private void ClickCounter()
     {
-        Debug.Log((object) this.banner_detail.url);
+        Debug.Log(this.banner_detail.url);
     }
 
     public void OnBannerClick()
@@ -327,18 +325,17 @@ public class MobileAds : MonoBehaviour
 
     public bool VideoPauseByTime()
     {
-        bool flag = true;
-        float num = Time.unscaledTime;
+        bool coolingDown = true;
         // Returns true while the cool-down is still running. video_timer is the unscaledTime of
         // the last completed video. It starts at 0, so before any video the cool-down counts from
         // app start. With video_max_timer = 120 and the last video at t = 300, videos are blocked
         // until t = 420.
-        if ((double) num - (double) MobileAds.video_timer >= (double) MobileAds.video_max_timer)
-            flag = false;
+        if ((double) Time.unscaledTime - MobileAds.video_timer >= MobileAds.video_max_timer)
+            coolingDown = false;
         // A zero or negative cool-down turns the pause off entirely.
         if (MobileAds.video_max_timer <= 0)
-            flag = false;
-        return flag;
+            coolingDown = false;
+        return coolingDown;
     }
 
     private void OnVideoAdsChecking()
@@ -371,72 +368,72 @@ public class MobileAds : MonoBehaviour
 
     public void RequestAd_Default(string zone, bool cached)
     {
-        Tapsell.requestAd(zone, cached, (Action<TapsellAd>) (result =>
+        Tapsell.requestAd(zone, cached, result =>
         {
-            Debug.Log((object) "Action: onAdAvailable");
+            Debug.Log("Action: onAdAvailable");
             this.adId = result;
             this.OnVideoAdsAvailable();
             this.SetMassageLog("onAdAvailable , " + result.adId + " , " + result.zoneId);
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "No Ad Available");
+            Debug.Log("No Ad Available");
             this.OnVideoAdsNoAvailable();
             this.videoAdsStatus.videoAdsAvailable = false;
             this.SetMassageLog("onNoAdAvailable , " + zoneId);
-        }), (Action<TapsellError>) (error =>
+        }, error =>
         {
-            Debug.Log((object) error.error);
+            Debug.Log(error.error);
             this.videoAdsStatus.videoAdsAvailable = false;
             this.canReconnectToVideo = true;
             this.SetMassageLog("onError: " + error.error + " , " + error.zoneId);
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "No Network");
+            Debug.Log("No Network");
             this.videoAdsStatus.videoAdsAvailable = false;
             this.canReconnectToVideo = true;
             this.SetMassageLog("onNoNetwork , " + zoneId);
-        }), (Action<TapsellAd>) (result =>
+        }, result =>
         {
-            Debug.Log((object) "Expiring");
+            Debug.Log("Expiring");
             this.OnVideoAdsFailed();
             this.videoAdsStatus.videoAdsAvailable = false;
             this.SetMassageLog("onExpiring , " + result.adId + " , " + result.zoneId);
-        }));
+        });
     }
 
     public void RequestAd_Challenge(string zone, bool cached)
     {
-        Tapsell.requestAd(zone, cached, (Action<TapsellAd>) (result =>
+        Tapsell.requestAd(zone, cached, result =>
         {
-            Debug.Log((object) "Action: onAdAvailable");
+            Debug.Log("Action: onAdAvailable");
             this.adId = result;
             this.OnVideoAdsAvailable();
             this.SetMassageLog("onAdAvailable , " + result.adId + " , " + result.zoneId);
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "No Ad Available");
+            Debug.Log("No Ad Available");
             this.OnVideoAdsNoAvailable();
             this.videoAdsStatus.videoAdsAvailable = false;
             this.SetMassageLog("onNoAdAvailable , " + zoneId);
-        }), (Action<TapsellError>) (error =>
+        }, error =>
         {
-            Debug.Log((object) error.error);
+            Debug.Log(error.error);
             this.videoAdsStatus.videoAdsAvailable = false;
             this.canReconnectToVideo = true;
             this.SetMassageLog("onError: " + error.error + " , " + error.zoneId);
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "No Network");
+            Debug.Log("No Network");
             this.videoAdsStatus.videoAdsAvailable = false;
             this.canReconnectToVideo = true;
             this.SetMassageLog("onNoNetwork , " + zoneId);
-        }), (Action<TapsellAd>) (result =>
+        }, result =>
         {
-            Debug.Log((object) "Expiring");
+            Debug.Log("Expiring");
             this.OnVideoAdsFailed();
             this.videoAdsStatus.videoAdsAvailable = false;
             this.SetMassageLog("onExpiring , " + result.adId + " , " + result.zoneId);
-        }));
+        });
     }
 
     public void RequestAd_Level(string zone, bool cached)
@@ -444,32 +441,32 @@ public class MobileAds : MonoBehaviour
         // Reset before the request so that an ad from an earlier call is not treated as ready.
         this.fullbannerAd = false;
         this.fullbannerFailed = false;
-        Tapsell.requestAd(zone, cached, (Action<TapsellAd>) (result =>
+        Tapsell.requestAd(zone, cached, result =>
         {
-            Debug.Log((object) "Action: onAdAvailable");
+            Debug.Log("Action: onAdAvailable");
             this.adId_other = result;
             this.SetMassageLog("onAdAvailable , " + result.adId + " , " + result.zoneId);
             this.fullbannerAd = true;
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "No Ad Available");
+            Debug.Log("No Ad Available");
             this.SetMassageLog("onNoAdAvailable , " + zoneId);
             this.fullbannerFailed = true;
-        }), (Action<TapsellError>) (error =>
+        }, error =>
         {
-            Debug.Log((object) error.error);
+            Debug.Log(error.error);
             this.SetMassageLog("onError: " + error.error + " , " + error.zoneId);
             this.fullbannerFailed = true;
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "No Network");
+            Debug.Log("No Network");
             this.SetMassageLog("onNoNetwork , " + zoneId);
             this.fullbannerFailed = true;
-        }), (Action<TapsellAd>) (result =>
+        }, result =>
         {
-            Debug.Log((object) "Expiring");
+            Debug.Log("Expiring");
             this.SetMassageLog("onExpiring , " + result.adId + " , " + result.zoneId);
-        }));
+        });
     }
 
     private void BuildBanner()
@@ -477,14 +474,14 @@ public class MobileAds : MonoBehaviour
         if (this.getBannerAdsEvent)
             this.StartCoroutine(this.Plus9GamesBanner());
         else
-            this.TpsellBanner();
+            this.TapsellBanner();
     }
 
-    private void TpsellBanner()
+    private void TapsellBanner()
     {
         // Does nothing until the game interface exists. Inside a level, the first slot is only
         // requested on the completed-level screen.
-        if (!((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null))
+        if (GameManager._interface == null)
             return;
         if (GameManager._interface.mainMenu)
         {
@@ -506,24 +503,24 @@ public class MobileAds : MonoBehaviour
             return;
         try
         {
-            Tapsell.requestNativeBannerAd((MonoBehaviour) this, this.hameNama_zoneid_main, (Action<TapsellNativeBannerAd>) (result =>
+            Tapsell.requestNativeBannerAd(this, this.hameNama_zoneid_main, result =>
             {
-                Debug.Log((object) "Action: onNativeRequestFilled");
+                Debug.Log("Action: onNativeRequestFilled");
                 this.SetMassageLog("nativeAd: onAdAvailable");
                 MobileAds.nativeAd = result;
-            }), (Action<string>) (zoneId =>
+            }, zoneId =>
             {
-                Debug.Log((object) "No Ad Available");
+                Debug.Log("No Ad Available");
                 this.SetMassageLog("nativeAd: onNoAdAvailable");
-            }), (Action<TapsellError>) (error =>
+            }, error =>
             {
-                Debug.Log((object) error.error);
+                Debug.Log(error.error);
                 this.SetMassageLog("nativeAd: onError - " + error.error);
-            }), (Action<string>) (zoneId =>
+            }, zoneId =>
             {
-                Debug.Log((object) ("No Network: " + zoneId));
+                Debug.Log("No Network: " + zoneId);
                 this.SetMassageLog("nativeAd: onNoNetwork");
-            }));
+            });
         }
         catch
         {
@@ -538,24 +535,24 @@ public class MobileAds : MonoBehaviour
             return;
         try
         {
-            Tapsell.requestNativeBannerAd((MonoBehaviour) this, this.hameNama_zoneid_b, (Action<TapsellNativeBannerAd>) (result =>
+            Tapsell.requestNativeBannerAd(this, this.hameNama_zoneid_b, result =>
             {
-                Debug.Log((object) "Action: onNativeRequestFilled");
+                Debug.Log("Action: onNativeRequestFilled");
                 this.SetMassageLog("nativeAd: onAdAvailable");
                 MobileAds.nativeAd2 = result;
-            }), (Action<string>) (zoneId =>
+            }, zoneId =>
             {
-                Debug.Log((object) "No Ad Available");
+                Debug.Log("No Ad Available");
                 this.SetMassageLog("nativeAd: onNoAdAvailable");
-            }), (Action<TapsellError>) (error =>
+            }, error =>
             {
-                Debug.Log((object) error.error);
+                Debug.Log(error.error);
                 this.SetMassageLog("nativeAd: onError - " + error.error);
-            }), (Action<string>) (zoneId =>
+            }, zoneId =>
             {
-                Debug.Log((object) ("No Network: " + zoneId));
+                Debug.Log("No Network: " + zoneId);
                 this.SetMassageLog("nativeAd: onNoNetwork");
-            }));
+            });
         }
         catch
         {
@@ -565,27 +562,27 @@ public class MobileAds : MonoBehaviour
 
     public IEnumerator StandardBanner(string zoneName = null)
     {
-        Tapsell.requestBannerAd(zoneName, BannerType.BANNER_320x50, Gravity.BOTTOM, Gravity.CENTER, (Action<string>) (zoneId =>
+        Tapsell.requestBannerAd(zoneName, BannerType.BANNER_320x50, Gravity.BOTTOM, Gravity.CENTER, zoneId =>
         {
-            Debug.Log((object) "Action: onBannerRequestFilledAction");
+            Debug.Log("Action: onBannerRequestFilledAction");
             this.bannerIsShow = true;
-        }), (Action<string>) (zoneId =>
+        }, zoneId =>
         {
-            Debug.Log((object) "Action: onNoBannerAdAvailableAction");
-        }), (Action<TapsellError>) (tapsellError =>
+            Debug.Log("Action: onNoBannerAdAvailableAction");
+        }, tapsellError =>
         {
-            Debug.Log((object) "Action: onBannerAdErrorAction");
-        }), (Action<string>) (zoneId =>
+            Debug.Log("Action: onBannerAdErrorAction");
+        }, zoneId =>
         {
-            Debug.Log((object) "Action: onNoNetworkAction");
-        }), (Action<string>) (zoneId =>
+            Debug.Log("Action: onNoNetworkAction");
+        }, zoneId =>
         {
-            Debug.Log((object) "Action: onHideBannerAction");
-        }));
+            Debug.Log("Action: onHideBannerAction");
+        });
         // Waits until the fill callback sets bannerIsShow. That flag is never cleared here, so
         // later calls skip the wait.
         while (!this.bannerIsShow)
-            yield return (object) new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
         this.HideBannerAd();
     }
 
@@ -602,7 +599,7 @@ public class MobileAds : MonoBehaviour
         // mode_play tells OnVideoAdsConfirmed which reward to pay. 1 means 40 coins and 2 means a
         // free challenge replay; any other value pays nothing.
         this.mode_play = mPlay;
-        Debug.Log((object) "Open Video!");
+        Debug.Log("Open Video!");
         this.videoAdsStatus.videoAdsPlayFailed = false;
         this.videoAdsStatus.videoAdsIsDone = false;
         TapsellShowOptions options = new TapsellShowOptions();
@@ -615,11 +612,11 @@ public class MobileAds : MonoBehaviour
         // The reward listener is registered after showAd and replaced on every call, so only the
         // latest listener handles the result.
         Tapsell.showAd(this.adId, options);
-        Tapsell.setRewardListener((Action<TapsellAdFinishedResult>) (result =>
+        Tapsell.setRewardListener(result =>
         {
             this.canReconnectToVideo = true;
-            Debug.Log((object) ("onFinished, adId:" + result.adId + ", zoneId:" + result.zoneId + ", completed:" + (object) result.completed + ", rewarded:" + (object) result.rewarded));
-            this.SetMassageLog("onFinished, adId:" + result.adId + ", zoneId:" + result.zoneId + ", completed:" + (object) result.completed + ", rewarded:" + (object) result.rewarded);
+            Debug.Log("onFinished, adId:" + result.adId + ", zoneId:" + result.zoneId + ", completed:" + result.completed + ", rewarded:" + result.rewarded);
+            this.SetMassageLog("onFinished, adId:" + result.adId + ", zoneId:" + result.zoneId + ", completed:" + result.completed + ", rewarded:" + result.rewarded);
             // Pays only when the video was completed. The rewarded flag is logged but not checked.
             // Any other result counts as a failure and queues a new request.
             if (result.completed)
@@ -631,12 +628,12 @@ public class MobileAds : MonoBehaviour
                 this.OnVideoAdsFailed();
                 this.OnVideoAdsChecking();
             }
-        }));
+        });
     }
 
     public void ShowAds()
     {
-        Debug.Log((object) "Open Ads!");
+        Debug.Log("Open Ads!");
         TapsellShowOptions options = new TapsellShowOptions();
         options.backDisabled = false;
         options.immersiveMode = false;
@@ -685,10 +682,9 @@ public class MobileAds : MonoBehaviour
         }
         this.mode_play = -1;
         // "vads" is a lifetime count of completed videos, separate from the "dvt" cap counter.
-        int num1 = PlayerPrefs.GetInt("vads", 0);
-        int num2 = num1 + 1;
-        PlayerPrefs.SetInt("vads", num2);
-        GameCenter.SendTag("VideoAds", num2);
+        int videoAds = PlayerPrefs.GetInt("vads", 0) + 1;
+        PlayerPrefs.SetInt("vads", videoAds);
+        GameCenter.SendTag("VideoAds", videoAds);
         GameManager._interface.send_videoad_detail(mode_play);
     }
 
@@ -696,8 +692,8 @@ public class MobileAds : MonoBehaviour
     {
         if (!Input.GetKeyDown("q"))
             return;
-        int num = UnityEngine.Random.Range(0, 3999);
-        Debug.Log((object) (string.Concat((object) num, (object) " , ", (object) Mathf.FloorToInt((float) num / 1000f))));
+        int draw = UnityEngine.Random.Range(0, 3999);
+        Debug.Log(string.Concat(draw, " , ", Mathf.FloorToInt(draw / 1000f)));
     }
 
     private void OnVideoAdsNoAvailable()
@@ -738,7 +734,7 @@ public class MobileAds : MonoBehaviour
 
     private IEnumerator CompletedVideoAdsEvent()
     {
-        yield return (object) new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
         int addCoins = 40;
         Vector3 addPos = MessageScript._message.transformCoins.position;
         this.StartCoroutine(GameManager._interface.AddCoins(addCoins, addPos, new Vector3(1.45f, 1.45f, 1.45f), true));
@@ -776,30 +772,28 @@ public class MobileAds : MonoBehaviour
         while (!is_done)
         {
             is_done = new_com.get_response != 0;
-            yield return (object) new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
         }
         if (new_com.get_content == string.Empty)
             yield break;
-        Debug.Log((object) ("Message: " + new_com.get_content));
+        Debug.Log("Message: " + new_com.get_content);
         main_message = JsonUtility.FromJson<sr_msg_man>(new_com.get_content);
-        yield return (object) new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
         string verx = "Version " + Application.version;
         string main_file = string.Empty;
         sr_msg message_ok = main_message.new_message;
-        bool act_old = false;
-        if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null)
+        if (GameManager._interface != null)
             GameManager._interface.newUpdateButton.SetActive(false);
         // Builds that do not match new_message.last_version use old_message and show the update
         // button. This lets the server send separate settings to outdated builds.
         if (verx != main_message.new_message.last_version)
         {
             message_ok = main_message.old_message;
-            act_old = true;
-            if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null)
+            if (GameManager._interface != null)
                 GameManager._interface.newUpdateButton.SetActive(true);
         }
         main_file = message_ok.message_file;
-        Debug.Log((object) ("Message: " + (object) message_ok.enabled));
+        Debug.Log("Message: " + message_ok.enabled);
         GameCenter.max_video_ads = message_ok.video_ads;
         MobileAds.video_max_timer = message_ok.video_ads_time;
         GameManager.startupNewBanner = message_ok.level_start_banners;
@@ -815,7 +809,7 @@ public class MobileAds : MonoBehaviour
         string offer_json = GameCenter.LoadGame("offst", "{ }");
         GameManager.offer_store = JsonUtility.FromJson<storeT>(offer_json);
         string offer_id = GameManager.offer_store.id;
-        Debug.Log((object) ("hint_offer_id: " + offer_id + " , " + message_ok.hint_offer_id + " , " + (object) message_ok.hint_show_timer));
+        Debug.Log("hint_offer_id: " + offer_id + " , " + message_ok.hint_offer_id + " , " + message_ok.hint_show_timer);
         if (message_ok.hint_offer_active)
         {
             GameManager.hint_show_timer = message_ok.hint_show_timer;
@@ -840,35 +834,35 @@ public class MobileAds : MonoBehaviour
                     if (!message_ok.hint_date_support)
                     {
                         hint_endTime = false;
-                        message_ok.hint_offer_date = DateTime.Now.AddSeconds((double) message_ok.hint_offer_time).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        message_ok.hint_offer_date = DateTime.Now.AddSeconds(message_ok.hint_offer_time).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
-                    Debug.Log((object) ("actDate: " + (object) actDate));
+                    Debug.Log("actDate: " + actDate);
                     GameManager.offer_store.date = message_ok.hint_offer_date;
                     GameManager.offer_store.time = message_ok.hint_offer_time;
                     GameManager.offer_store.id = message_ok.hint_offer_id;
                     GameManager.offer_store.endTime = hint_endTime;
                     GameManager.offer_store.type = "windows";
-                    string sr_json = JsonUtility.ToJson((object) GameManager.offer_store);
+                    string sr_json = JsonUtility.ToJson(GameManager.offer_store);
                     GameCenter.SaveGame("offst", sr_json);
                 }
                 else
                 {
                     GameManager.offer_store.id = message_ok.hint_offer_id;
-                    string sr_json = JsonUtility.ToJson((object) GameManager.offer_store);
+                    string sr_json = JsonUtility.ToJson(GameManager.offer_store);
                     GameCenter.SaveGame("offst", sr_json);
                 }
             }
         }
         else if (GameManager.offer_store.type != "noti")
         {
-            GameManager.offer_store = (storeT) null;
+            GameManager.offer_store = null;
             GameCenter.DeleteKey("offst");
         }
         GameManager.free_replay = message_ok.free_challenge;
         // The challenge is only shown at startup when no challenge has been played today.
         if (GameCenter.new_chtag.re_today <= 0)
             GameManager.displayChallengeStartup = message_ok.open_challenge;
-        Debug.Log((object) ("max_video_ads: " + (object) GameCenter.max_video_ads));
+        Debug.Log("max_video_ads: " + GameCenter.max_video_ads);
         MobileAds.mobile_ads.evrevio_banner_ads = message_ok.evrevio_banner_ads;
         MobileAds.mobile_ads.onMenuNativeBanner = message_ok.menu_banner;
         MobileAds.mobile_ads.onWindowsNativeBanner = message_ok.windows_banner;
@@ -880,13 +874,13 @@ public class MobileAds : MonoBehaviour
         // value makes the in-level extra wait last zero seconds.
         if (MobileAds.newNativeAdsTime_a <= 0)
             MobileAds.newNativeAdsTime_a = 60;
-        if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null)
+        if (GameManager._interface != null)
         {
-            if ((UnityEngine.Object) GameManager._interface.naitveAdsPanel != (UnityEngine.Object) null && !message_ok.menu_banner)
+            if (GameManager._interface.naitveAdsPanel != null && !message_ok.menu_banner)
                 GameManager._interface.naitveAdsPanel.gameObject.SetActive(false);
-            if ((UnityEngine.Object) GameManager._interface.naitveAds2Panel != (UnityEngine.Object) null && !message_ok.windows_banner)
+            if (GameManager._interface.naitveAds2Panel != null && !message_ok.windows_banner)
                 GameManager._interface.naitveAds2Panel.gameObject.SetActive(false);
-            if ((UnityEngine.Object) GameManager._interface.naitveAds2Panel != (UnityEngine.Object) null)
+            if (GameManager._interface.naitveAds2Panel != null)
                 GameManager._interface.naitveAds2Panel.gameObject.SetActive(false);
         }
         GameCenter.extra_shop_package = message_ok.extra_shop_package;
@@ -905,24 +899,24 @@ public class MobileAds : MonoBehaviour
         while (!is_done)
         {
             is_done = new_com.get_response != 0;
-            yield return (object) new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
         }
         is_done = false;
         if (new_com.get_content == string.Empty)
             yield break;
         string content_file = new_com.get_content;
-        yield return (object) new WaitForSeconds(0.25f);
-        if ((UnityEngine.Object) GameManager._interface != (UnityEngine.Object) null)
+        yield return new WaitForSeconds(0.25f);
+        if (GameManager._interface != null)
         {
             // Waits until no other window is opening, then settles for 0.15 seconds and checks
             // again. This covers a window that opens during the pause.
             while (GameManager._interface.pauseToOpenNewWindows)
-                yield return (object) new WaitForEndOfFrame();
-            yield return (object) new WaitForSeconds(0.15f);
+                yield return new WaitForEndOfFrame();
+            yield return new WaitForSeconds(0.15f);
             while (GameManager._interface.pauseToOpenNewWindows)
-                yield return (object) new WaitForEndOfFrame();
+                yield return new WaitForEndOfFrame();
         }
-        Debug.Log((object) message_ok.start_date);
+        Debug.Log(message_ok.start_date);
         // The date window only applies when end_date is set. Once past the end date, nothing is
         // shown.
         if (message_ok.end_date != string.Empty)
@@ -946,7 +940,7 @@ public class MobileAds : MonoBehaviour
                     yield break;
             }
         }
-        yield return (object) new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(0.25f);
         msgClass mOption = new msgClass();
         mOption.cancel_button = false;
         mOption.message_id = message_ok.message_id;
@@ -966,28 +960,28 @@ public class MobileAds : MonoBehaviour
 
     public bool GetCompareDate(string old_date)
     {
-        bool flag = false;
+        bool passed = false;
         // Convert.ToDateTime uses the device culture. The result is true only when now is strictly
         // after the given date.
-        int num = DateTime.Compare(DateTime.Now, Convert.ToDateTime(old_date));
-        Debug.Log((object) ("Store: " + old_date + " , Compare: " + (object) num));
-        if (num > 0)
-            flag = true;
-        return flag;
+        int compare = DateTime.Compare(DateTime.Now, Convert.ToDateTime(old_date));
+        Debug.Log("Store: " + old_date + " , Compare: " + compare);
+        if (compare > 0)
+            passed = true;
+        return passed;
     }
 
     public IEnumerator Plus9GamesBanner()
     {
-        yield return (object) new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
         // A fixed 15 second delay before falling back to a Tapsell request, whichever path started
         // this coroutine.
-        yield return (object) new WaitForSeconds(15f);
-        this.TpsellBanner();
+        yield return new WaitForSeconds(15f);
+        this.TapsellBanner();
     }
 
     private void PackageInstalled()
     {
-        if ((UnityEngine.Object) StartupGame._startupGame != (UnityEngine.Object) null)
+        if (StartupGame._startupGame != null)
             StartupGame._startupGame.PackageInstalled();
     }
 }
