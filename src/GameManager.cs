@@ -1544,8 +1544,7 @@ public class GameManager : MonoBehaviour
 
     public int getChapterLevel()
     {
-        var random_lv = 1;
-        return random_lv;
+        return 1;
     }
 
     /// <summary>
@@ -1666,11 +1665,10 @@ public class GameManager : MonoBehaviour
     private string GenerateVoucher(char[] keys, int lengthOfVoucher)
     {
         var random = new System.Random();
-        var sr_aa = Enumerable
+        return Enumerable
             .Range(1, lengthOfVoucher)
             .Select(k => keys[random.Next(0, keys.Length - 1)])
             .Aggregate(string.Empty, (e, c) => e + c);
-        return sr_aa;
     }
 
     /// <summary>
@@ -2621,7 +2619,6 @@ public class GameManager : MonoBehaviour
             var hiddenRepeat = false;
             if (circleSelectNumber > 0)
             {
-                var cg = circleWordSelect[0].GetComponent<CircleWordScript>();
                 mainWriteText = mainWriteText.Replace(" ", string.Empty);
                 // Words shorter than the minimum are rejected with a message. Single letters fail
                 // silently.
@@ -3780,7 +3777,6 @@ public class GameManager : MonoBehaviour
         }
 
         pauseToOpenNewWindows = true;
-        var dailyB = dailyBonusPanel.gameObject.GetComponent<AudioSource>();
         dailyBonusPanel.gameObject.SetActive(true);
         openHiddenBookPanel = true;
     }
@@ -3935,7 +3931,6 @@ public class GameManager : MonoBehaviour
         var reciveCoin = false;
         var fiStep = false;
         var checkRew = AddHideenWords();
-        var neHedden = hiddenWordLevel;
         addHWord.GetComponent<Animator>().enabled = false;
         while (!reciveCoin)
         {
@@ -3980,7 +3975,6 @@ public class GameManager : MonoBehaviour
     {
         var getRew = false;
         var newHWordCounter = hiddenWordLevel;
-        var nId = newHWordCounter.b;
         var sx = GetUpgradeID(Mathf.Max(1, newHWordCounter.b));
         newHWordCounter.a += 1;
         newHWordCounter.c += 1;
@@ -4117,7 +4111,7 @@ public class GameManager : MonoBehaviour
             rew = 10;
         }
 
-        rew = (int) (rew / 5) * 5;
+        rew = rew / 5 * 5;
         return rew;
     }
 
@@ -4134,7 +4128,7 @@ public class GameManager : MonoBehaviour
             rew = 10;
         }
 
-        rew = (int) (rew / 5) * 5;
+        rew = rew / 5 * 5;
         return rew;
     }
 
@@ -4471,7 +4465,6 @@ public class GameManager : MonoBehaviour
     {
         chapterNumber = (int) gItem.advID.x;
         levelNumber = (int) gItem.advID.y;
-        var mLevelNumber = (int) gItem.advID.z;
         fakeLevel = (int) gItem.advID.w;
         SaveLevels();
         NextPage();
@@ -5908,7 +5901,6 @@ public class GameManager : MonoBehaviour
         var oldPoint = challengeWordsUI.progressSliderUI.value;
         var lastPoint = ((float) currentChallengeValue / (float) maxChallengeValue) * 100;
         var poUp = false;
-        var oldpoint_number_bk = oldpoint_number;
         var speedPoint = 30.0f;
         if (!chal_time.timeout)
         {
@@ -6436,9 +6428,6 @@ public class GameManager : MonoBehaviour
         for (var j = 0; j < snProp.Length; j++)
         {
             var myRand = UnityEngine.Random.Range(0, 99999);
-            var sv = new scvalve();
-            sv.id = j;
-            sv.value = myRand;
             sArray.Add(myRand);
         }
 
