@@ -13,10 +13,10 @@ public class CircleWordScript : MonoBehaviour
     public ParticleSystem wordEffect;
     public float cardRotate;
 
-    private RectTransform wRe;
+    private RectTransform wordRect;
     private static float pitchAudio = 0;
     private static float pitchEffect;
-    private bool fl;
+    private bool settled;
     private float wLerp;
     public bool selectWord;
 
@@ -35,24 +35,24 @@ public class CircleWordScript : MonoBehaviour
     void OnEnable()
     {
         mainWord.vecTarget.z = Random.Range(-15f, 15f);
-        wRe = mainWord.gameObject.GetComponent<RectTransform>();
-        wRe.anchoredPosition = new Vector2(0, 0);
+        wordRect = mainWord.gameObject.GetComponent<RectTransform>();
+        wordRect.anchoredPosition = new Vector2(0, 0);
         transform.eulerAngles = new Vector3(0 , 0 , cardRotate);
     }
 
     void Update()
     {
-        if (fl) return;
+        if (settled) return;
         wLerp += 450 * Time.smoothDeltaTime;
         if (wLerp >= wordRadios)
         {
-            fl = true;
-            wRe.anchoredPosition = new Vector2(0, wordRadios);
+            settled = true;
+            wordRect.anchoredPosition = new Vector2(0, wordRadios);
             lightRoot.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, wordRadios);
         }
         else
         {
-            wRe.anchoredPosition = new Vector2(0, wLerp);
+            wordRect.anchoredPosition = new Vector2(0, wLerp);
         }
 
     }
@@ -119,7 +119,7 @@ public class CircleWordScript : MonoBehaviour
         selectButton.enabled = false;
         selectButton.enabled = true;
         selectButton.Play("ButtonCircle", 0, 0);
-        fl = false;
+        settled = false;
         wLerp = 0;
         OnEnable();
     }

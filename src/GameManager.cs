@@ -546,10 +546,10 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    var ddf = GameCenter.GetRoots("MonthDate");
-                    if (ddf != null)
+                    var monthDate = GameCenter.GetRoots("MonthDate");
+                    if (monthDate != null)
                     {
-                        wDate = ddf.text;
+                        wDate = monthDate.text;
                     }
                 }
             }
@@ -1522,14 +1522,14 @@ public class GameManager : MonoBehaviour
 
             if (splitWordTest != string.Empty)
             {
-                var md = string.Empty;
-                var js = new ConsoleApplication.Program();
+                var allWords = string.Empty;
+                var letterHelper = new ConsoleApplication.Program();
                 for (int l = splitWordTest.Length, x = l; x > 1; x--)
                 {
-                    md += js.MainWord(splitWordTest, x, 20000, 20000);
+                    allWords += letterHelper.MainWord(splitWordTest, x, 20000, 20000);
                 }
 
-                File.WriteAllText("c:/totalWords.txt", md);
+                File.WriteAllText("c:/totalWords.txt", allWords);
                 splitWordTest = string.Empty;
                 Debug.Log("Generate Split Word...");
             }
@@ -1604,8 +1604,8 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            var js = new ConsoleApplication.Program();
-            mainWordText = js.RandomStringMain(mainWordText);
+            var letterHelper = new ConsoleApplication.Program();
+            mainWordText = letterHelper.RandomStringMain(mainWordText);
             if (!GameCenter.challengeTimer)
             {
                 PlayerPrefs.SetString("stRand", mainWordText);
@@ -1766,14 +1766,14 @@ public class GameManager : MonoBehaviour
                 allWordsNumber++;
                 var currentLetter = Instantiate(mainWordRows.gameObject);
                 currentLetter.SetActive(true);
-                var cgp = currentLetter.GetComponent<WordWriteText>();
-                cgp.mainText.text = string.Empty;
-                cgp.mainWord = totalWordsText[x].ToString();
+                var letterCell = currentLetter.GetComponent<WordWriteText>();
+                letterCell.mainText.text = string.Empty;
+                letterCell.mainWord = totalWordsText[x].ToString();
                 currentLetter.name = mainWordRows.gameObject.name + "_" + (x + 1);
                 currentLetter.GetComponent<RectTransform>().SetParent(lineRowF.transform);
                 currentLetter.transform.localScale = Vector3.one;
                 currentLetter.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-                randLines[x] = cgp;
+                randLines[x] = letterCell;
                 if (i == maxLines - 1)
                 {
                     if (!previousLevels)
@@ -1791,15 +1791,15 @@ public class GameManager : MonoBehaviour
                 }
             }
 
-            var wkl = lineRowF.GetComponent<WordLineScript>();
+            var wordLine = lineRowF.GetComponent<WordLineScript>();
             if (i == maxLines - 1)
             {
-                wkl.coinsStarsNumber = starsNumber;
+                wordLine.coinsStarsNumber = starsNumber;
             }
 
-            wkl.mainWord = chapterWords.levels[levelNumber - 1].words[i];
-            wkl.totalWords = randLines;
-            allWordLines[i] = wkl;
+            wordLine.mainWord = chapterWords.levels[levelNumber - 1].words[i];
+            wordLine.totalWords = randLines;
+            allWordLines[i] = wordLine;
 
             //### Load Words Completed!!!
             if (wordCompleted.Length > 0)
@@ -1822,7 +1822,7 @@ public class GameManager : MonoBehaviour
             {
                 // Only words at least minLenNumber long score. maxFindPoints_Orginal counts every
                 // such word, whether or not the current letters can form it.
-                if (wkl.mainWord.Length >= minLenNumber)
+                if (wordLine.mainWord.Length >= minLenNumber)
                 {
                     maxFindPoints_Orginal += GetPointNumber(allWordLines[i].mainWord.Length);
                     if (roundTimerID <= 2)
@@ -1830,24 +1830,24 @@ public class GameManager : MonoBehaviour
                         // First half: a word counts toward the round's points only if the round
                         // letters can spell it. Each letter is used once. For example, round
                         // letters "abcd" can spell "abd" (3 of 3 letters matched) but not "abb".
-                        var wad = wkl.mainWord.ToCharArray();
-                        var adf = new bool[wad.Length];
-                        var nad = cht_str.ToCharArray();
-                        var nadf = new bool[nad.Length];
-                        var nway = 0;
-                        for (var x = 0; x < nad.Length; x++)
+                        var wordLetters = wordLine.mainWord.ToCharArray();
+                        var wordLetterUsed = new bool[wordLetters.Length];
+                        var roundLetters = cht_str.ToCharArray();
+                        var roundLetterUsed = new bool[roundLetters.Length];
+                        var matchedLetters = 0;
+                        for (var x = 0; x < roundLetters.Length; x++)
                         {
-                            for (var y = 0; y < wad.Length; y++)
+                            for (var y = 0; y < wordLetters.Length; y++)
                             {
-                                if (nad[x] == wad[y] && !adf[y] && !nadf[x])
+                                if (roundLetters[x] == wordLetters[y] && !wordLetterUsed[y] && !roundLetterUsed[x])
                                 {
-                                    nway++;
-                                    adf[y] = true;
-                                    nadf[x] = true;
+                                    matchedLetters++;
+                                    wordLetterUsed[y] = true;
+                                    roundLetterUsed[x] = true;
                                 }
                             }
 
-                            if (nway >= wad.Length)
+                            if (matchedLetters >= wordLetters.Length)
                             {
                                 allWordLines[i].canChallengeDisaplay = true;
                                 maxFindPoints += GetPointNumber(allWordLines[i].mainWord.Length);
@@ -1903,18 +1903,18 @@ public class GameManager : MonoBehaviour
                     lineRowF.GetComponent<RectTransform>().SetParent(sp_parent);
                     lineRowF.transform.localScale = Vector3.one;
                     lineRowF.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-                    var wkq = lineRowF.GetComponent<ItemScript>();
-                    var wkl = lineRowF.GetComponent<WordLineScript>();
-                    var p_filter = GetSpecialCoins(totalWordsText.Length);
+                    var lineItem = lineRowF.GetComponent<ItemScript>();
+                    var wordLine = lineRowF.GetComponent<WordLineScript>();
+                    var specialCoins = GetSpecialCoins(totalWordsText.Length);
                     var is_show_finish = false;
                     if (cht_store.mst.specials != null)
                     {
                         is_show_finish = cht_store.mst.specials[i];
                     }
 
-                    wkq.SetText("+" + p_filter);
-                    wkq.eventShow[0].SetActive(!is_show_finish);
-                    wkq.eventShow[1].SetActive(is_show_finish);
+                    lineItem.SetText("+" + specialCoins);
+                    lineItem.eventShow[0].SetActive(!is_show_finish);
+                    lineItem.eventShow[1].SetActive(is_show_finish);
 
                     var totalWordsText_mx = GetTotalStringWords(totalWordsText);
                     var rowNums = totalWordsText.Length;
@@ -1925,24 +1925,24 @@ public class GameManager : MonoBehaviour
                         var currentLetter = Instantiate(sp_mainWordText.gameObject);
                         currentLetter.SetActive(true);
 
-                        var cgp = currentLetter.GetComponent<WordWriteText>();
-                        cgp.mainText.text = string.Empty;
-                        cgp.mainWord = totalWordsText_mx[x].ToString();
+                        var letterCell = currentLetter.GetComponent<WordWriteText>();
+                        letterCell.mainText.text = string.Empty;
+                        letterCell.mainWord = totalWordsText_mx[x].ToString();
                         currentLetter.name = sp_mainWordText.gameObject.name + "_" + (x + 1);
                         currentLetter.GetComponent<RectTransform>().SetParent(lineRowF.transform);
                         currentLetter.transform.localScale = Vector3.one;
                         currentLetter.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-                        randLines[x] = cgp;
+                        randLines[x] = letterCell;
                     }
 
-                    wkl.mainWord = chapterWords.levels[levelNumber - 1].hiddenWord[i];
-                    wkl.totalWords = randLines;
-                    sp_allWordLines[i] = wkl;
+                    wordLine.mainWord = chapterWords.levels[levelNumber - 1].hiddenWord[i];
+                    wordLine.totalWords = randLines;
+                    sp_allWordLines[i] = wordLine;
 
                     //##### Active Special Word
                     if (is_show_finish)
                     {
-                        wkl.WriteLine();
+                        wordLine.WriteLine();
                         hiddenWordCompleted[i] = true;
                     }
                 }
@@ -2465,9 +2465,9 @@ public class GameManager : MonoBehaviour
         var strNew = GetTotalStringWords(fakeWordText);
         var len = fakeWordText.Length;
 
-        var asu = circleWords[0].GetComponent<AudioSource>();
-        AudioPitch(asu, 1.0f);
-        PlaySounds(asu, rearrangeAudio);
+        var tileAudio = circleWords[0].GetComponent<AudioSource>();
+        AudioPitch(tileAudio, 1.0f);
+        PlaySounds(tileAudio, rearrangeAudio);
         for (var i = 0; i < len; i++)
         {
             circleWords[i].RefreshButton();
@@ -2558,16 +2558,16 @@ public class GameManager : MonoBehaviour
                                 circleWordSelect[circleSelectNumber] = getW;
                                 circleSelectNumber++;
                                 circleSelectActive = true;
-                                var cg = getW.GetComponent<CircleWordScript>();
-                                cg.SelectButtonAnimation();
-                                cg.lightRoot.SetActive(true);
-                                cg.selectWord = true;
-                                WriteWordUpdate(cg.GetWord());
+                                var circleWord = getW.GetComponent<CircleWordScript>();
+                                circleWord.SelectButtonAnimation();
+                                circleWord.lightRoot.SetActive(true);
+                                circleWord.selectWord = true;
+                                WriteWordUpdate(circleWord.GetWord());
                             }
                             else if (circleSelectNumber > 1 && getW == circleWordSelect[circleSelectNumber - 2])
                             {
-                                var cgw = circleWordSelect[circleSelectNumber - 1].GetComponent<CircleWordScript>();
-                                cgw.UnselectButton(true);
+                                var lastCircleWord = circleWordSelect[circleSelectNumber - 1].GetComponent<CircleWordScript>();
+                                lastCircleWord.UnselectButton(true);
                                 DeleteWordUpdate();
                                 circleSelectActive = true;
                                 circleWordSelect[circleSelectNumber - 1] = null;
@@ -2743,14 +2743,14 @@ public class GameManager : MonoBehaviour
                     else
                     {
                         Debug.Log("***** ^_^ Awsome ^_^ *****");
-                        var sy = GetAudioSource();
+                        var wordAudio = GetAudioSource();
                         if (completedLevelNow)
                         {
-                            PlaySounds(sy, skillSelectAudio);
+                            PlaySounds(wordAudio, skillSelectAudio);
                         }
                         else
                         {
-                            PlaySounds(sy, guessSelectAudio);
+                            PlaySounds(wordAudio, guessSelectAudio);
                         }
 
                         if (getC > 0)
@@ -2778,8 +2778,8 @@ public class GameManager : MonoBehaviour
                 {
                     if (mainWriteText.Length > 1)
                     {
-                        var sy = GetAudioSource();
-                        PlaySounds(sy, faliedSelectAudio);
+                        var wordAudio = GetAudioSource();
+                        PlaySounds(wordAudio, faliedSelectAudio);
                     }
                 }
             }
@@ -2791,8 +2791,8 @@ public class GameManager : MonoBehaviour
             {
                 if (circleWordSelect[x])
                 {
-                    var cg = circleWordSelect[x].GetComponent<CircleWordScript>();
-                    cg.UnselectButton(false);
+                    var circleWord = circleWordSelect[x].GetComponent<CircleWordScript>();
+                    circleWord.UnselectButton(false);
                 }
 
                 circleWordSelect[x] = null;
@@ -2842,8 +2842,8 @@ public class GameManager : MonoBehaviour
         }
 
         rearrangeCircleWord = true;
-        var js = new ConsoleApplication.Program();
-        fakeWordText = js.RandomStringMain(fakeWordText);
+        var letterHelper = new ConsoleApplication.Program();
+        fakeWordText = letterHelper.RandomStringMain(fakeWordText);
         if (GameCenter.challengeTimer)
         {
             mainWordText = fakeWordText + GetchallengeTimerEndWords(mainWordText, roundTimerID);
@@ -2893,9 +2893,9 @@ public class GameManager : MonoBehaviour
     private void SaveNornmalWordsFinding(int id)
     {
         normalWordAdd.Add(id);
-        var pas = new osapp.HiddenWord();
-        pas.hw = normalWordAdd.ToArray();
-        var saveStr = JsonUtility.ToJson(pas);
+        var foundList = new osapp.HiddenWord();
+        foundList.hw = normalWordAdd.ToArray();
+        var saveStr = JsonUtility.ToJson(foundList);
         if (GameCenter.challengeTimer)
         {
             return;
@@ -2996,8 +2996,8 @@ public class GameManager : MonoBehaviour
     {
         if (circleSelectNumber > 0)
         {
-            var cg = circleWordSelect[circleSelectNumber - 1].GetComponent<CircleWordScript>();
-            CurveLineUpdate(circleSelectNumber - 1, cg.mainWord.transform.position, true);
+            var circleWord = circleWordSelect[circleSelectNumber - 1].GetComponent<CircleWordScript>();
+            CurveLineUpdate(circleSelectNumber - 1, circleWord.mainWord.transform.position, true);
         }
     }
 
@@ -3045,9 +3045,9 @@ public class GameManager : MonoBehaviour
     private void SaveGuessWord(int id)
     {
         guessWordList.Add(id);
-        var pas = new osapp.HiddenWord();
-        pas.hw = guessWordList.ToArray();
-        var saveStr = JsonUtility.ToJson(pas);
+        var foundList = new osapp.HiddenWord();
+        foundList.hw = guessWordList.ToArray();
+        var saveStr = JsonUtility.ToJson(foundList);
         if (!GameCenter.challengeTimer)
         {
             GameCenter.SaveGame("gwn" + chapterLevelKey, saveStr);
@@ -3861,9 +3861,9 @@ public class GameManager : MonoBehaviour
     private void SaveHiddenWordsFinding(int id)
     {
         hiddenWordAdd.Add(id);
-        var pas = new osapp.HiddenWord();
-        pas.hw = hiddenWordAdd.ToArray();
-        var saveStr = JsonUtility.ToJson(pas);
+        var foundList = new osapp.HiddenWord();
+        foundList.hw = hiddenWordAdd.ToArray();
+        var saveStr = JsonUtility.ToJson(foundList);
         GameCenter.SaveGame("fhw" + chapterLevelKey, saveStr);
         Debug.Log(saveStr);
     }
@@ -3975,10 +3975,10 @@ public class GameManager : MonoBehaviour
     {
         var getRew = false;
         var newHWordCounter = hiddenWordLevel;
-        var sx = GetUpgradeID(Mathf.Max(1, newHWordCounter.b));
+        var upgrade = GetUpgradeID(Mathf.Max(1, newHWordCounter.b));
         newHWordCounter.a += 1;
         newHWordCounter.c += 1;
-        if (newHWordCounter.a >= sx.current)
+        if (newHWordCounter.a >= upgrade.current)
         {
             getRew = true;
             PlayerPrefs.SetInt("hwrew", 1);
@@ -4691,8 +4691,8 @@ public class GameManager : MonoBehaviour
 
     public void LoadAudioStore()
     {
-        var ccs = PlayerPrefs.GetInt("sfxc", 1);
-        if (ccs == 0)
+        var savedSwitch = PlayerPrefs.GetInt("sfxc", 1);
+        if (savedSwitch == 0)
         {
             GameCenter.Audio.gameAudio = false;
         }
@@ -4701,8 +4701,8 @@ public class GameManager : MonoBehaviour
             GameCenter.Audio.gameAudio = true;
         }
 
-        ccs = PlayerPrefs.GetInt("musc", 1);
-        if (ccs == 0)
+        savedSwitch = PlayerPrefs.GetInt("musc", 1);
+        if (savedSwitch == 0)
         {
             GameCenter.Audio.musicAudio = false;
         }
@@ -5376,18 +5376,18 @@ public class GameManager : MonoBehaviour
         var lockedSocres = new bool[3];
         // The ratio is 0 to 100. A zero target gives NaN or a negative value, which the cast and
         // the clamp below turn into 0.
-        var sc = (int) (((float) cht_store.mst.points / (float) cht_store.mst.max_points) * 100);
-        if (sc <= 0)
+        var percent = (int) (((float) cht_store.mst.points / (float) cht_store.mst.max_points) * 100);
+        if (percent <= 0)
         {
-            sc = 0;
+            percent = 0;
         }
 
-        dailyChallenge_menu.progressSliderUI.value = sc;
-        Debug.Log("%" + sc + " , " + cht_store.mst.points + " , " + cht_store.mst.max_points);
-        var svt = GetPointsScore(sc);
+        dailyChallenge_menu.progressSliderUI.value = percent;
+        Debug.Log("%" + percent + " , " + cht_store.mst.points + " , " + cht_store.mst.max_points);
+        var scoreTier = GetPointsScore(percent);
         for (var i = 0; i < lockedSocres.Length; i++)
         {
-            if (i <= svt.id)
+            if (i <= scoreTier.id)
             {
                 lockedSocres[i] = true;
                 dailyChallenge_menu.eventShow[i].SetActive(false);
@@ -5442,18 +5442,18 @@ public class GameManager : MonoBehaviour
             lineRowF.GetComponent<RectTransform>().SetParent(sp_parent);
             lineRowF.transform.localScale = Vector3.one;
             lineRowF.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-            var wkq = lineRowF.GetComponent<ItemScript>();
-            var wkl = lineRowF.GetComponent<WordLineScript>();
-            var p_filter = GetSpecialCoins(totalWordsText.Length);
+            var lineItem = lineRowF.GetComponent<ItemScript>();
+            var wordLine = lineRowF.GetComponent<WordLineScript>();
+            var specialCoins = GetSpecialCoins(totalWordsText.Length);
             var is_show_finish = false;
             if (cht_store.mst.specials != null)
             {
                 is_show_finish = cht_store.mst.specials[i];
             }
 
-            wkq.SetText("+" + p_filter);
-            wkq.eventShow[0].SetActive(!is_show_finish);
-            wkq.eventShow[1].SetActive(is_show_finish);
+            lineItem.SetText("+" + specialCoins);
+            lineItem.eventShow[0].SetActive(!is_show_finish);
+            lineItem.eventShow[1].SetActive(is_show_finish);
 
             var totalWordsText_mx = GetTotalStringWords(totalWordsText);
             var rowNums = totalWordsText.Length;
@@ -5463,24 +5463,24 @@ public class GameManager : MonoBehaviour
                 var currentLetter = Instantiate(sp_mainWordText.gameObject);
                 currentLetter.SetActive(true);
 
-                var cgp = currentLetter.GetComponent<WordWriteText>();
-                cgp.mainText.text = string.Empty;
-                cgp.mainWord = totalWordsText_mx[x].ToString();
+                var letterCell = currentLetter.GetComponent<WordWriteText>();
+                letterCell.mainText.text = string.Empty;
+                letterCell.mainWord = totalWordsText_mx[x].ToString();
                 currentLetter.name = sp_mainWordText.gameObject.name + "_" + (x + 1);
                 currentLetter.GetComponent<RectTransform>().SetParent(lineRowF.transform);
                 currentLetter.transform.localScale = Vector3.one;
                 currentLetter.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-                randLines[x] = cgp;
+                randLines[x] = letterCell;
             }
 
-            wkl.mainWord = chapterWords.levels[cht_store.getLevel - 1].hiddenWord[i];
-            wkl.totalWords = randLines;
-            sp_allWordLines[i] = wkl;
+            wordLine.mainWord = chapterWords.levels[cht_store.getLevel - 1].hiddenWord[i];
+            wordLine.totalWords = randLines;
+            sp_allWordLines[i] = wordLine;
 
             //##### Active Special Word
             if (is_show_finish)
             {
-                wkl.WriteLine();
+                wordLine.WriteLine();
             }
         }
 
@@ -5990,12 +5990,12 @@ public class GameManager : MonoBehaviour
             //## Load Last Game Logs
             if (cht_store.mst.points > 0)
             {
-                var gper = (int) (((float) cht_store.mst.points / (float) maxChallengeValue) * 100);
-                Debug.Log(gper + " , " + cht_store.mst.points + " , " + maxChallengeValue);
-                var sc_fk = GetPointsScore(gper);
+                var pastPercent = (int) (((float) cht_store.mst.points / (float) maxChallengeValue) * 100);
+                Debug.Log(pastPercent + " , " + cht_store.mst.points + " , " + maxChallengeValue);
+                var pastTier = GetPointsScore(pastPercent);
                 for (var i = 0; i < add_coins_score.Length; i++)
                 {
-                    if (i <= sc_fk.id)
+                    if (i <= pastTier.id)
                     {
                         add_coins_score[i] = true;
                         challengeCompletedPanel.eventShow[i + 2].SetActive(false);
@@ -6185,13 +6185,13 @@ public class GameManager : MonoBehaviour
     public bool SetTotalScore(int current_score)
     {
         var act = false;
-        var sca = Mathf.Max(0, current_score - cht_store.mst.points);
-        if (sca > 0)
+        var improvement = Mathf.Max(0, current_score - cht_store.mst.points);
+        if (improvement > 0)
         {
             act = true;
         }
 
-        GameCenter.new_chtag.score += sca;
+        GameCenter.new_chtag.score += improvement;
         return act;
     }
 
@@ -6318,8 +6318,8 @@ public class GameManager : MonoBehaviour
 
     public void HitPoint_Event()
     {
-        var ssX = challengeWordsUI.gameObject.GetComponent<AudioSource>();
-        PlaySounds(ssX, addPointChallenge);
+        var pointAudio = challengeWordsUI.gameObject.GetComponent<AudioSource>();
+        PlaySounds(pointAudio, addPointChallenge);
     }
 
     /// <summary>

@@ -91,14 +91,14 @@ public class MessageScript : MonoBehaviour
 		messagePanel.SetExtraText (3, mOption.adv_description_text);
 		messagePanel.SetExtraText (4, mOption.adv_end_description_text);
 
-		bool ss = false;
+		bool showIcon = false;
 		if (mOption.adv_icon == null) {
-			ss = false;
+			showIcon = false;
 		} else {
-			ss = true;
+			showIcon = true;
 		}
 
-		messagePanel.eventHidden [2].SetActive (ss);
+		messagePanel.eventHidden [2].SetActive (showIcon);
 		messagePanel.eventHidden [2].GetComponent<Image> ().sprite = mOption.adv_icon;
 	}
 
